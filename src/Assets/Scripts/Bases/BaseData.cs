@@ -1,0 +1,5 @@
+[System.Serializable]
+public abstract class BaseData
+{
+    public double cash;
+}
