@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Unity;
 
 [RequireComponent(typeof(Text))]
 public abstract class AbstractCashBoard : MonoBehaviour

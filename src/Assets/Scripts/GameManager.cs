@@ -986,7 +986,7 @@ public class GameManager : MonoBehaviour
     }
 
     public void SetWatchAdsCashIncreasement(float factor, long time) {
-        m_CashBoard.AddIncreasement(factor, time, isWatchAds: true);
+        m_CashBoard.AddIncreasement(factor, time, temp: true);
     }
 
     public Increasement GetWatchAdsCashIncreasement() {

@@ -12,7 +12,7 @@ public class GuideItem
     public List<Type> components;
     public bool hideOrigin;
 
-    public GuideItem(Button btn, string key, List<Type> comps = null, bool hide = false)
+    public GuideItem(Button btn, string key = null, List<Type> comps = null, bool hide = false)
     {
         gameObject = btn.gameObject;
         msgKey = key;

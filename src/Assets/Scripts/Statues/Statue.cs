@@ -6,6 +6,10 @@ public class Statue
     public enum State : int { 
         UNBOUGHT = 0, UNUSED = 1, USED = 2
     };
+    public static class STATE {
+        public const int UNBUILD = (int)State.UNBOUGHT;
+        public const int INUSE = (int)State.USED;
+    }
     public int id;
     public string name;
     public int state;

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The game keeps static singletons: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh game for each test: its own PlayerPrefs folder, an empty engine, and the example's commands
+/// with what they print.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    readonly string m_Dir = Path.Combine(Path.GetTempPath(), "power-company-tests", Guid.NewGuid().ToString("N"));
+    readonly TextWriter m_Console = Console.Out;
+    readonly StringWriter m_Out = new StringWriter();
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_Dir);
+        Host.Reset();
+        Console.SetOut(m_Out);
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Console.SetOut(m_Console);
+        if (Directory.Exists(m_Dir)) Directory.Delete(m_Dir, true);
+    }
+
+    protected static GameManager Game { get { return GameManager.Instance; } }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    protected string Play(params string[] commands)
+    {
+        m_Out.GetStringBuilder().Clear();
+        foreach (string command in commands) Player.Execute(command);
+        return m_Out.ToString();
+    }
+
+    /// <summary>Starts the game as the README's command does and waits until MainScene runs.</summary>
+    protected string Start()
+    {
+        m_Out.GetStringBuilder().Clear();
+        Player.Start();
+        Host.Run(2);
+        return m_Out.ToString();
+    }
+
+    /// <summary>Quits and starts again, keeping the PlayerPrefs.</summary>
+    protected string Restart()
+    {
+        Player.Quit();
+        return Start();
+    }
+
+    /// <summary>Follows the first-run guide to the first cash in the bank.</summary>
+    protected void Tutorial()
+    {
+        Play("click Canvas/GuideHelper", "click Canvas/GuideHelper/NewShaftButton(Clone)", "wait 0.5",
+            "click Canvas/GuideHelper", "click Canvas/GuideHelper/Miner(Clone)", "wait 4",
+            "click Canvas/GuideHelper", "click Canvas/GuideHelper/Elevator(Clone)", "wait 4",
+            "click Canvas/GuideHelper", "click Canvas/GuideHelper/Cargador(Clone)", "wait 12");
+    }
+
+    protected static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
+
+    protected static string Text(string path) { return Find<UnityEngine.UI.Text>(path).text; }
+}
