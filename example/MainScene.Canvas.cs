@@ -50,7 +50,6 @@ partial class MainSceneParts
         CashLessDialog();
         m_DailyRewards = DailyRewards();
         m_ConfigMenu = ConfigMenu();
-        BottomBar();
         Guide();
         GameObject alert = Go("AlertMessage", m_Canvas, 0, 2);
         alert.AddComponent<Animator>();
@@ -90,22 +89,32 @@ partial class MainSceneParts
         Button("ScrollDownButton", m_Canvas, m_GameManager, "ScrollDown").transform.localPosition = new Vector3(4.5f, -7.2f, 0);
     }
 
-    void BottomBar()
+    /// <summary>
+    /// The bottom bar is made before GameManager: GameManager.Start hides the buttons not yet guided to, and
+    /// ButtonSkill and WorldMapButton listen for the cash that brings their guide in their own Start.
+    /// </summary>
+    public void BuildBottomBar()
     {
-        GameObject bar = Go("BottomBar", m_Canvas, 0, -8.6f);
-        Button iap = Button("IAPButton", bar.transform, m_IAPMenu, "Show");
-        Button store = Button("StoreButton", bar.transform, m_ShopMenu, "Show");
-        m_WatchAdsButton = Button("WatchAdsButton", bar.transform, m_WatchAdsMenu, "Show");
+        GameObject bar = Go("BottomBar", null, 0, -8.6f);
+        string[] names = { "IAPButton", "StoreButton", "WatchAdsButton", "SkillButton", "WorldMapButton", "SettingsButton" };
+        Button[] buttons = Many(names.Length, i => Button(names[i], bar.transform, null, -4.5f + 1.8f * i, 0));
+        m_WatchAdsButton = buttons[2];
         Add<WatchAdsButtonController>(m_WatchAdsButton.gameObject, "m_Text", Text("Text", m_WatchAdsButton.transform), "m_Icon", Add<Image>("Icon", m_WatchAdsButton.transform));
-        Button skill = Button("SkillButton", bar.transform);
-        m_ButtonSkill = Add<ButtonSkill>(skill.gameObject, "m_SkillMenu", m_SkillMenu, "m_LearningButton", m_LabButton);
-        m_MapButton = Button("WorldMapButton", bar.transform, m_GameManager, "OpenWorldMap");
+        m_ButtonSkill = buttons[3].gameObject.AddComponent<ButtonSkill>();
+        m_MapButton = buttons[4];
         m_MapButton.gameObject.AddComponent<WorldMapButton>();
-        Button settings = Button("SettingsButton", bar.transform);
-        OnClick(settings, m_ConfigMenu, "SetActive", true);
-        Button[] buttons = { iap, store, m_WatchAdsButton, skill, m_MapButton, settings };
-        for (int i = 0; i < buttons.Length; i++) buttons[i].transform.localPosition = new Vector3(-4.5f + 1.8f * i, 0, 0);
         m_BottomBar = Add<BottomBarController>(bar, "m_Buttons", buttons.Take(5).Select(b => b.gameObject).ToArray());
+    }
+
+    void WireBottomBar()
+    {
+        GameObject[] buttons = (GameObject[])typeof(BottomBarController).GetField("m_Buttons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(m_BottomBar);
+        OnClick(buttons[0].GetComponent<Button>(), m_IAPMenu, "Show");
+        OnClick(buttons[1].GetComponent<Button>(), m_ShopMenu, "Show");
+        OnClick(m_WatchAdsButton, m_WatchAdsMenu, "Show");
+        OnClick(m_MapButton, m_GameManager, "OpenWorldMap");
+        OnClick(m_BottomBar.transform.Find("SettingsButton").GetComponent<Button>(), m_ConfigMenu, "SetActive", true);
+        Set(m_ButtonSkill, "m_SkillMenu", m_SkillMenu, "m_LearningButton", m_LabButton, "m_BoostButton", m_LabCashButton);
     }
 
     void BoostMenus()

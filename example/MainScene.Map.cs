@@ -154,6 +154,6 @@ partial class MainSceneParts
         Set(m_Effection, "m_TopCashIcons", new[] { m_CashIcon.gameObject, m_MapCashIcon.gameObject },
             "m_TopDiamondIcons", new[] { m_DiamondIcon.gameObject, m_MapDiamondIcon.gameObject });
         Set(m_IAPMenu, "m_IconDiamondInMapView", m_MapDiamondIcon.transform);
-        Set(m_ButtonSkill, "m_BoostButton", m_LabCashButton);
+        WireBottomBar();
     }
 }

@@ -138,7 +138,7 @@ partial class MainSceneParts
     {
         GameObject house = Go("ElevatorHouse", m_Tower, ElevatorX, 1.2f);
         Text houseCash = Text("HouseCash", house.transform, "", 0, -0.4f);
-        m_ElevatorLevel = LevelButton(house.transform, 0, -0.9f, true);
+        m_ElevatorLevel = LevelButton(house.transform, 0, -0.9f, false);
         ButtonAutomatic automatic = AutomaticButton(house.transform, 1.2f, -0.9f);
         Box(Go("ElevatorBottom", m_Tower, ElevatorX, 1.6f), 1, 0.5f, true, "ElevatorBottom");
 
@@ -170,7 +170,7 @@ partial class MainSceneParts
         var worker = Add<CargadorController>(cargador, "m_CashText", cash,
             "m_StartPoint", Go("StartPoint", house.transform, 3, 0).transform,
             "m_EndPoint", Go("EndPoint", house.transform, -2.5f, 0).transform);
-        m_WareHouseLevel = LevelButton(house.transform, 2, -0.6f, true);
+        m_WareHouseLevel = LevelButton(house.transform, 2, -0.6f, false);
         var controller = Add<WareHouseController>(house, "m_Cargador", worker, "m_ButtonBoostLevel", m_WareHouseLevel,
             "m_ButtonAutomatic", AutomaticButton(house.transform, 3.5f, -0.6f),
             "m_FloatingArrow", Add<FloatingArrow>("FloatingArrow", house.transform), "m_MsgKey", "guide04", "m_GapSize", 0.5f);

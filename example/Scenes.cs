@@ -53,6 +53,7 @@ public static partial class Scenes
         GameObject prefabs = Go("Prefabs", null, active: false);
         var scene = new MainSceneParts(prefabs.transform);
         scene.BuildTower();
+        scene.BuildBottomBar();
         var manager = new GameObject("GameManager");
         manager.AddComponent<AudioSource>();
         manager.AddComponent<SkillsManager>();

@@ -143,7 +143,7 @@ public class LaboratoryController : AbstractLayer {
 
 		if (_skill.level == 1) {
 			// _skill.id -> skill learnt first time!
-			Skill _newSkill = m_SkillsModel.skills[_skill.id+1];
+			Skill _newSkill = _skill.id + 1 < m_SkillsModel.skills.Length ? m_SkillsModel.skills[_skill.id+1] : null;
 			if (_newSkill != null && !_newSkill.unlocked && _newSkill.location == _skill.location) {
 				_newSkill.unlocked = true;
 				GameManager.Instance.LogEvent("UNLOCK_SKILL", new System.Collections.Generic.Dictionary<string, string>(){ {"skillid", _newSkill.id.ToString()} });
