@@ -65,6 +65,21 @@ public abstract class GameTest : IDisposable
             "click Canvas/GuideHelper", "click Canvas/GuideHelper/Cargador(Clone)", "wait 12");
     }
 
+    /// <summary>Autowork learned, as the laboratory teaches it: every worker works by itself and the idle rate is set.</summary>
+    protected void LearnAutowork()
+    {
+        SkillsManager.instance.GetSkill(SkillsManager.AUTOWORK).level = 1;
+        Play("wait 1.1");
+    }
+
+    /// <summary>Moves the last quit back by the given seconds, as if the player had stayed away that long.</summary>
+    protected static void StayAway(double seconds, string stage = "Country1")
+    {
+        string time = System.DateTime.Now.AddSeconds(-seconds).ToString();
+        PlayerPrefsExt.SetString(Key.QUITTIME, time);
+        PlayerPrefsExt.For(stage).SetString(Key.QUITTIME, time);
+    }
+
     protected static T Find<T>(string path) { return Host.Find(path).GetComponent<T>(); }
 
     protected static string Text(string path) { return Find<UnityEngine.UI.Text>(path).text; }
