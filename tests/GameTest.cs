@@ -65,6 +65,17 @@ public abstract class GameTest : IDisposable
             "click Canvas/GuideHelper", "click Canvas/GuideHelper/Cargador(Clone)", "wait 12");
     }
 
+    /// <summary>After the first cash, the guides of the level button (at 20 cash) and of automation (at 4000), followed.</summary>
+    protected void EarlyGuides()
+    {
+        Tutorial();
+        GameManager.Instance.AddCash(10);
+        Play("click Canvas/GuideHelper", "click Canvas/GuideHelper/ButtonBoostLevel(Clone)", "wait 1", "click Canvas/GuideHelper/BoostButton(Clone)");
+        GameManager.Instance.AddCash(4000);
+        Play("click Canvas/GuideHelper", "click Canvas/GuideHelper/SkillButton(Clone)", "wait 1", "click Canvas/GuideHelper/LabButton(Clone)",
+            "wait 1", "click Canvas/GuideHelper/CashButton(Clone)", "wait 1.1", "click WorldMap/Close", "click Canvas/SkillMenu/Close");
+    }
+
     /// <summary>Autowork learned, as the laboratory teaches it: every worker works by itself and the idle rate is set.</summary>
     protected void LearnAutowork()
     {
