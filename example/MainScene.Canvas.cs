@@ -85,8 +85,12 @@ partial class MainSceneParts
         m_DailyRewardsButton = Button("DailyRewardsButton", top, "", -4, -1.2f);
         m_DailyRewardsButton.gameObject.SetActive(false);
         Button("TestPlusButton", top, "+", 4, -1.2f).gameObject.AddComponent<TestPlusButton>();
+        m_DailyRewardsButton.gameObject.AddComponent<ShineEffect>();
         Button("ScrollUpButton", top, m_GameManager, "ScrollUp").transform.localPosition = new Vector3(4.5f, -2.5f, 0);
         Button("ScrollDownButton", m_Canvas, m_GameManager, "ScrollDown").transform.localPosition = new Vector3(4.5f, -7.2f, 0);
+        var camera = Host.Find("Main Camera").GetComponent<ScrollCamera>();
+        Button("FastScrollTopButton", top, camera, "FastScrollToTop").transform.localPosition = new Vector3(3.5f, -2.5f, 0);
+        Button("FastScrollBottomButton", m_Canvas, camera, "FastScrollToBottom").transform.localPosition = new Vector3(3.5f, -7.2f, 0);
     }
 
     /// <summary>

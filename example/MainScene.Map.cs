@@ -36,6 +36,10 @@ partial class MainSceneParts
 
         m_CasinoButton = Button("CasinoButton", content, "", 2, 0);
         for (int id = 0; id < WorldMap.Count; id++) Stage(id, content);
+        GameObject waves = Go("Waves", content, 22, -7);
+        waves.AddComponent<WaveMoving>();
+        Add<SpriteRenderer>("Wave", waves.transform).gameObject.AddComponent<Animator>();
+        waves.transform.GetChild(0).gameObject.AddComponent<WaveController>();
         LandLock("CityLock", content, 5, "alert_unlock_city_land");
         LandLock("FutureLock", content, 10, "alert_unlock_future_land");
 
@@ -110,7 +114,9 @@ partial class MainSceneParts
         {
             Transform prize = Text("Prize" + i, dial.transform).transform;
             prize.localRotation = Quaternion.Euler(0, 0, 36 * i + 18);
-            return Add<Image>("Trophy", prize).gameObject;
+            GameObject trophy = Add<Image>("Trophy", prize).gameObject;
+            trophy.AddComponent<KeepRotation>();
+            return trophy;
         });
         Button spin = Button("Spin", t, "");
         spin.gameObject.AddComponent<CollectButton>();

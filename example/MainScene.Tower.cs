@@ -27,7 +27,8 @@ partial class MainSceneParts
     {
         GameObject view = Go("ScrollView", null);
         ((RectTransform)view.transform).sizeDelta = new Vector2(10.8f, 19.2f);
-        m_ScrollView = Add<ScrollRect>(view, "m_Horizontal", false);
+        // One finger moves the camera (ScrollCamera); the view itself scrolls by GameManager's calls.
+        m_ScrollView = Add<ScrollRect>(view, "m_Horizontal", false, "m_Vertical", false);
         GameObject background = Go("Background", view.transform);
         Add<SpriteRenderer>(background);
         Add<ThemeController>(background, "key", "background?");
@@ -36,6 +37,7 @@ partial class MainSceneParts
         content.pivot = new Vector2(0.5f, 1f);
         m_ScrollView.content = content;
 
+        Add<ScaleDetector>(content.gameObject, "m_ScrollRect", m_ScrollView);
         m_Tower = Go("Tower", content, 0, -15.6f).transform;
         Add<ExtentScrollView>(content.gameObject, "m_GameScene", m_Tower);
         Add<BackgroundManipulator>(background, "m_Foreground", m_Tower.gameObject);
