@@ -95,15 +95,20 @@ public class RewardTests : GameTest
         Play("click BottomBar/WorldMapButton", "click WorldMap/ScrollView/Content/CasinoButton", "wait 0.1");
     }
 
-    [Fact]
-    public void ASpinStopsOnATrophyThatTheDialogOffersAndClosingAddsIt()
+    void RichAtTheWheel(int diamonds)
     {
         Start();
         Tutorial();
         PlayerPrefsExt.SetDouble(Key.CONVERT_RATE, 5);
         Game.AddCash(1e6);
-        Game.TotalSuperCash = 1000;
+        Game.TotalSuperCash = diamonds;
         OpenWheel();
+    }
+
+    [Fact]
+    public void ASpinStopsOnATrophyThatTheDialogOffersAndClosingAddsIt()
+    {
+        RichAtTheWheel(1000);
         int style = PlayerPrefsExt.GetInt(Key.DIALSTYLE);
         Assert.Equal(DateTime.Now.Day % 7 == 2 || DateTime.Now.Day % 7 == 6 ? 1 : 0, style);
         Assert.Equal(style == 0 ? "50" : "10", Text(Wheel + "Price"));
@@ -126,12 +131,7 @@ public class RewardTests : GameTest
     [Fact]
     public void X2PlaysTheVideoAndTheLastSpinOfTheDayIsTheTenth()
     {
-        Start();
-        Tutorial();
-        PlayerPrefsExt.SetDouble(Key.CONVERT_RATE, 5);
-        Game.AddCash(1e6);
-        Game.TotalSuperCash = 10000;
-        OpenWheel();
+        RichAtTheWheel(10000);
         Play("click " + Wheel + "Spin", "wait 4.5");
         int diamonds = Game.TotalSuperCash;
         double cash = Game.TotalCash;

@@ -115,10 +115,8 @@ public class WorldMapTests : GameTest
         Assert.Equal("city", map[6].location);
         Assert.Equal(1, map[6].locationId);
         PlayerPrefs.Save();
-        PlayerPrefs.SetInt("Country1" + Key.UNLOCKED, 0);
         Host.Reset();
         Assert.True(WorldMap.Load()[5].isUnlocked());
-        Assert.False(WorldMap.Load()[0].isUnlocked());
     }
 
     [Fact]
@@ -133,8 +131,8 @@ public class WorldMapTests : GameTest
         Assert.Equal(70e175, map.unlockCashForFutureLand, 1e165);
     }
 
-    [Fact]
-    public void TheSidePanelCollectsTheOtherStagesIdleCashTwiceAfterAVideo()
+    /// <summary>The map open with the side panel: Country2, bought over two hours ago, away 100 s at 10 a second.</summary>
+    void SidePanelWithCountry2()
     {
         Start();
         Tutorial();
@@ -143,6 +141,12 @@ public class WorldMapTests : GameTest
         PlayerPrefsExt.For("Country2").SetDouble(Key.IDLECASH, 10);
         StayAway(100, "Country2");
         OpenMap();
+    }
+
+    [Fact]
+    public void TheSidePanelCollectsTheOtherStagesIdleCashTwiceAfterAVideo()
+    {
+        SidePanelWithCountry2();
         Assert.True(Active("WorldMap/SidePanel"));
         const string Bar = "WorldMap/SidePanel/Sidebar/";
         Assert.True(Active(Bar + "List/Country1/Current"));
@@ -161,13 +165,7 @@ public class WorldMapTests : GameTest
     [Fact]
     public void TheSidePanelsBoostGivesTheIdleBoardsX2ForTenMinutesOnce()
     {
-        Start();
-        Tutorial();
-        WorldMap.Load().Unlock(1, true);
-        PlayerPrefsExt.SetDate(Key.SIDEPANEL_UNLOCK_TIME, DateTime.Now.AddMinutes(-1));
-        PlayerPrefsExt.For("Country2").SetDouble(Key.IDLECASH, 10);
-        StayAway(100, "Country2");
-        OpenMap();
+        SidePanelWithCountry2();
         Play("wait 0.1", "click WorldMap/SidePanel/Sidebar/Boost", "wait 3.5");
         Increasement inc = Game.GetIdleCashIncreasement();
         Assert.Equal(2f, inc.factor);

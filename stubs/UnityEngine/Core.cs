@@ -68,7 +68,6 @@ namespace UnityEngine
         Transform m_Transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
@@ -392,8 +391,8 @@ namespace UnityEngine
         public static Action Bind(MonoBehaviour mb, string name)
         {
             MethodInfo m = Find(mb.GetType(), name);
-            if (m == null || m.GetParameters().Length > 0) return null;
-            return () => m.Invoke(mb, null);
+            if (m == null || m.GetParameters().Length > 0 || m.ReturnType != typeof(void)) return null;
+            return (Action)Delegate.CreateDelegate(typeof(Action), mb, m);
         }
     }
 
@@ -429,7 +428,6 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, src.transform is RectTransform);
             go.tag = src.tag;
-            go.layer = src.layer;
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.transform.CopyFrom(src.transform);
             map[src] = go;

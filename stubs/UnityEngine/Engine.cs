@@ -241,7 +241,7 @@ namespace UnityEngine
             c.gameObject.m_Components.Remove(c);
         }
 
-        static void DestroyTree(GameObject go)
+        static void DestroyTree(GameObject go, bool messages = true)
         {
             foreach (Component c in go.m_Components)
             {
@@ -250,12 +250,12 @@ namespace UnityEngine
                 {
                     StopCoroutines(mb);
                     CancelInvoke(mb, null);
-                    if (mb.m_Awoken) Messages.Send(mb, "OnDestroy");
+                    if (messages && mb.m_Awoken) Messages.Send(mb, "OnDestroy");
                     s_Behaviours.Remove(mb);
                 }
                 c.m_Destroyed = true;
             }
-            foreach (Transform child in go.transform.m_Children.ToArray()) DestroyTree(child.gameObject);
+            foreach (Transform child in go.transform.m_Children.ToArray()) DestroyTree(child.gameObject, messages);
             go.m_Destroyed = true;
         }
 
@@ -433,14 +433,13 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (GameObject go in s_Roots.ToArray()) DestroyTree(go);
+            foreach (GameObject go in s_Roots.ToArray()) DestroyTree(go, false);
             s_Roots.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
             s_ToDestroy.Clear();
             s_Touches.Clear();
-            s_Errors.Clear();
             s_PendingScene = null;
             s_Loading = null;
             s_Time = 0;
@@ -468,8 +467,6 @@ namespace UnityEngine
         {
             for (int i = (int)Math.Round(seconds / Engine.Step); i > 0; i--) Engine.Frame();
         }
-
-        public static float FrameTime { get { return Engine.Step; } }
 
         /// <summary>Errors thrown by the game's scripts and caught by the engine, as Unity logs them.</summary>
         public static IList<string> Errors { get { return Engine.s_Errors; } }
@@ -551,6 +548,7 @@ namespace UnityEngine
         public static void Reset()
         {
             Engine.Clear();
+            Engine.s_Errors.Clear();
             PlayerPrefs.Reload();
         }
     }

@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     public class Sprite : Object { }
 
-    public class Texture : Object { }
-
     public class Material : Object
     {
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
@@ -54,8 +52,6 @@ namespace UnityEngine
         [SerializeField] float m_Speed = 1f;
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
-        /// <summary>The state last played, and triggers set but not yet consumed (no state machine runs here).</summary>
-        public string state { get { return m_State; } }
 
         public static int StringToHash(string name)
         {
