@@ -15,6 +15,7 @@ partial class MainSceneParts
     IdleCashBoard m_IdleCashBoard;
     Image m_CashIcon, m_DiamondIcon;
     Button m_DailyRewardsButton, m_WatchAdsButton, m_MapButton, m_LabButton;
+    Button[] m_BottomButtons;
     BottomBarController m_BottomBar;
     CollectMenuController m_CollectMenu;
     MenuController m_SkillMenu, m_ShopMenu, m_LanguageMenu;
@@ -101,7 +102,7 @@ partial class MainSceneParts
     {
         GameObject bar = Go("BottomBar", null, 0, -8.6f);
         string[] names = { "IAPButton", "StoreButton", "WatchAdsButton", "SkillButton", "WorldMapButton", "SettingsButton" };
-        Button[] buttons = Many(names.Length, i => Button(names[i], bar.transform, null, -4.5f + 1.8f * i, 0));
+        Button[] buttons = m_BottomButtons = Many(names.Length, i => Button(names[i], bar.transform, null, -4.5f + 1.8f * i, 0));
         m_WatchAdsButton = buttons[2];
         Add<WatchAdsButtonController>(m_WatchAdsButton.gameObject, "m_Text", Text("Text", m_WatchAdsButton.transform), "m_Icon", Add<Image>("Icon", m_WatchAdsButton.transform));
         m_ButtonSkill = buttons[3].gameObject.AddComponent<ButtonSkill>();
@@ -112,12 +113,11 @@ partial class MainSceneParts
 
     void WireBottomBar()
     {
-        GameObject[] buttons = (GameObject[])typeof(BottomBarController).GetField("m_Buttons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(m_BottomBar);
-        OnClick(buttons[0].GetComponent<Button>(), m_IAPMenu, "Show");
-        OnClick(buttons[1].GetComponent<Button>(), m_ShopMenu, "Show");
+        OnClick(m_BottomButtons[0], m_IAPMenu, "Show");
+        OnClick(m_BottomButtons[1], m_ShopMenu, "Show");
         OnClick(m_WatchAdsButton, m_WatchAdsMenu, "Show");
         OnClick(m_MapButton, m_GameManager, "OpenWorldMap");
-        OnClick(m_BottomBar.transform.Find("SettingsButton").GetComponent<Button>(), m_ConfigMenu, "SetActive", true);
+        OnClick(m_BottomButtons[5], m_ConfigMenu, "SetActive", true);
         Set(m_ButtonSkill, "m_SkillMenu", m_SkillMenu, "m_LearningButton", m_LabButton, "m_BoostButton", m_LabCashButton);
     }
 
