@@ -76,6 +76,14 @@ public abstract class GameTest : IDisposable
             "wait 1", "click Canvas/GuideHelper/CashButton(Clone)", "wait 1.1", "click WorldMap/Close", "click Canvas/SkillMenu/Close");
     }
 
+    /// <summary>Opens the world map with the bottom bar's button, shown as its lucky-wheel guide would.</summary>
+    protected void OpenMap()
+    {
+        PlayerPrefsExt.SetBool(Key.GUIDE_LUCKY_WHEEL, true);
+        GameManager.Instance.BottomBar.ShowButton(BottomBarController.BTN_MAP);
+        Play("click BottomBar/WorldMapButton", "wait 0.1");
+    }
+
     /// <summary>Autowork learned, as the laboratory teaches it: every worker works by itself and the idle rate is set.</summary>
     protected void LearnAutowork()
     {

@@ -90,9 +90,8 @@ public class RewardTests : GameTest
 
     void OpenWheel()
     {
-        PlayerPrefsExt.SetBool(Key.GUIDE_LUCKY_WHEEL, true);
-        Game.BottomBar.ShowButton(BottomBarController.BTN_MAP);
-        Play("click BottomBar/WorldMapButton", "click WorldMap/ScrollView/Content/CasinoButton", "wait 0.1");
+        OpenMap();
+        Play("click WorldMap/ScrollView/Content/CasinoButton", "wait 0.1");
     }
 
     void RichAtTheWheel(int diamonds)

@@ -45,9 +45,7 @@ public class StoreTests : GameTest
         Restart();
         Assert.Equal(1.5f, Find<CashBoard>("Canvas/TopPanel/CashBoard").Factor);
         Assert.Equal(1, SpawnPoint.childCount);
-        PlayerPrefsExt.SetBool(Key.GUIDE_LUCKY_WHEEL, true);
-        Game.BottomBar.ShowButton(BottomBarController.BTN_MAP);
-        Play("click BottomBar/WorldMapButton", "wait 0.1");
+        OpenMap();
         Assert.True(Host.Find("WorldMap/ScrollView/Content/Country1/Statue").activeSelf);
         Play("click WorldMap/Close", "click ScrollView/Content/Tower/ExtentPoint/TopMost/StatueConfigButton", "click " + Statues + "Current/Unuse", "wait 0.1");
         Assert.Equal(1f, Find<CashBoard>("Canvas/TopPanel/CashBoard").Factor);

@@ -39,10 +39,9 @@ public class ViewTests : GameTest
         Play("touch 0 1000 1000 1000", "touch 500 1000 510 1000", "release", "touch 500 1000", "release");
         Assert.Equal(1f, tower.localScale.x);
         Assert.True(Find<ScrollRect>("ScrollView").enabled);
-        PlayerPrefsExt.SetBool(Key.GUIDE_LUCKY_WHEEL, true);
-        Game.BottomBar.ShowButton(BottomBarController.BTN_MAP);
         Transform map = Host.Find("WorldMap/ScrollView/Content").transform;
-        Play("click BottomBar/WorldMapButton", "touch 440 1000 640 1000", "touch 0 1000 1080 1000", "release");
+        OpenMap();
+        Play("touch 440 1000 640 1000", "touch 0 1000 1080 1000", "release");
         Assert.Equal(3f, map.localScale.x);
         Play("click WorldMap/Close", "click BottomBar/WorldMapButton");
         Assert.Equal(1f, map.localScale.x);
@@ -82,10 +81,9 @@ public class ViewTests : GameTest
         Assert.InRange(shine.GetFloat("_ShineLocation"), 0.3f, 0.5f);
         Play("tap ScrollView/Content/Tower/WareHouse");
         Assert.Equal((Vector2)Host.Find("ScrollView/Content/Tower/WareHouse").transform.position, (Vector2)Host.Find("Canvas/ClickEffect").transform.position);
-        PlayerPrefsExt.SetBool(Key.GUIDE_LUCKY_WHEEL, true);
-        Game.BottomBar.ShowButton(BottomBarController.BTN_MAP);
         Transform waves = Host.Find("WorldMap/ScrollView/Content/Waves").transform;
-        Play("click BottomBar/WorldMapButton", "wait 1");
+        OpenMap();
+        Play("wait 1");
         float x = waves.localPosition.x;
         Play("wait 1");
         Assert.NotEqual(x, waves.localPosition.x);

@@ -7,13 +7,6 @@ public class WorldMapTests : GameTest
 {
     const string Map = "WorldMap/ScrollView/Content/";
 
-    void OpenMap()
-    {
-        PlayerPrefsExt.SetBool(Key.GUIDE_LUCKY_WHEEL, true);
-        Game.BottomBar.ShowButton(BottomBarController.BTN_MAP);
-        Play("click BottomBar/WorldMapButton", "wait 0.1");
-    }
-
     static bool Active(string path) { return Host.Find(path).activeSelf; }
 
     [Fact]

@@ -27,13 +27,12 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, EndOfFrame, Routine }
+        internal enum Wait { Frame, Seconds, EndOfFrame }
         internal readonly MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal Wait m_Wait;
         internal double m_WakeTime;
         internal long m_Frame;
-        internal Coroutine m_Other;
         internal bool m_Done;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Stack.Push(routine); }
     }
@@ -313,7 +312,6 @@ namespace UnityEngine
                 co.m_Wait = Coroutine.Wait.Frame;
                 if (y is WaitForSeconds) { co.m_Wait = Coroutine.Wait.Seconds; co.m_WakeTime = s_Time + ((WaitForSeconds)y).m_Seconds; }
                 else if (y is WaitForEndOfFrame) co.m_Wait = Coroutine.Wait.EndOfFrame;
-                else if (y is Coroutine) { co.m_Wait = Coroutine.Wait.Routine; co.m_Other = (Coroutine)y; }
                 return;
             }
         }
@@ -329,7 +327,6 @@ namespace UnityEngine
                 {
                     case Coroutine.Wait.EndOfFrame: ready = endOfFrame; break;
                     case Coroutine.Wait.Seconds: ready = !endOfFrame && co.m_WakeTime <= s_Time + 1e-6; break;
-                    case Coroutine.Wait.Routine: ready = !endOfFrame && co.m_Other.m_Done; break;
                     default: ready = !endOfFrame && co.m_Frame < s_Frame; break;
                 }
                 if (ready) Advance(co);
