@@ -35,7 +35,9 @@ public class WorldMapTests : GameTest
         Game.AddCash(2.5e16);
         Assert.Contains("world map", Text("Canvas/GuideHelper/Dialog/Message"));
         OpenMap();
+        double cash = Game.TotalCash;
         Play("click " + Map + "Country2/Lock", "wait 3");
+        Assert.Equal(cash - 2.5e16, Game.TotalCash, 10);
         Assert.Equal("Country2", Game.Stage);
         Assert.Equal("2", ThemeManager.instance.m_SubTheme);
         Assert.Equal(0, Game.m_TotalShaftNumber);

@@ -131,8 +131,11 @@ public class WorldMap
         }
     }
 
+    /// <summary>Buys the stage: takes its price from the cash and unlocks it.</summary>
     public static void Unlock(string name)
     {
-        Load().Unlock(Load()[name].id, true);
+        MapSlice slice = Load()[name];
+        GameManager.Instance.TotalCash -= slice.unlockCash;
+        Load().Unlock(slice.id, true);
     }
 }
