@@ -95,6 +95,10 @@ public static class Player
                 if (GameManager.Instance)
                     Console.WriteLine("cash: " + CashUtil.CashToString(GameManager.Instance.TotalCash) + ", diamonds: " + GameManager.Instance.TotalSuperCash);
                 break;
+            case "back":
+                Host.PressKey(KeyCode.Escape);
+                Host.Frame();
+                break;
             case "pause":
                 Host.Pause(true);
                 break;

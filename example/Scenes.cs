@@ -58,6 +58,7 @@ public static partial class Scenes
         var manager = new GameObject("GameManager");
         manager.AddComponent<AudioSource>();
         manager.AddComponent<SkillsManager>();
+        manager.AddComponent<BackKeyMonitor>();
         scene.m_GameManager = manager.AddComponent<GameManager>();
         scene.BuildCanvas();
         scene.BuildWorldMap();

@@ -178,11 +178,11 @@ public class SettingsTests : GameTest
         OpenSettings();
         Play("click " + Config + "Language/Button0", "wait 0.1", "click Canvas/LanguageMenu/zh/Select", "wait 0.1");
         Assert.True(Active("Canvas/ConfirmDialog"));
-        Game.DismissTopMenu();
+        Play("back");
         Assert.False(Active("Canvas/ConfirmDialog"));
         Assert.True(Active("Canvas/LanguageMenu"));
         Assert.True(Active("Canvas/Mask"));
-        Game.DismissTopMenu();
+        Play("back");
         Assert.False(Active("Canvas/LanguageMenu"));
         Assert.False(Active("Canvas/Mask"));
         Play("click " + Config + "Language/Button0", "wait 0.1", "click Canvas/LanguageMenu/zh/Select", "wait 0.1", "click Canvas/Mask");

@@ -54,10 +54,13 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
+    public enum KeyCode { Escape }
+
     public static class Input
     {
         public static int touchCount { get { return Engine.s_Touches.Count; } }
         public static Touch GetTouch(int index) { return Engine.s_Touches[index]; }
+        public static bool GetKeyDown(KeyCode key) { return Engine.s_KeysDown.Contains(key); }
     }
 
     public static class Screen
@@ -73,6 +76,7 @@ namespace UnityEngine
         internal static long s_Frame;
         internal static bool s_Building;
         internal static List<Touch> s_Touches = new List<Touch>();
+        internal static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         internal static readonly List<string> s_Errors = new List<string>();
         internal static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 
@@ -424,6 +428,7 @@ namespace UnityEngine
             AdvanceLoading();
             RunCoroutines(true);
             ProcessDestroys();
+            s_KeysDown.Clear();
             s_Touches = s_Touches.Where(t => t.phase != TouchPhase.Ended)
                 .Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToList();
         }
@@ -437,6 +442,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_ToDestroy.Clear();
             s_Touches.Clear();
+            s_KeysDown.Clear();
             s_PendingScene = null;
             s_Loading = null;
             s_Time = 0;
@@ -524,6 +530,9 @@ namespace UnityEngine
 
         /// <summary>Lifts every finger: the touches end in the next frame.</summary>
         public static void Release() { Touch(); }
+
+        /// <summary>Presses a key: Input.GetKeyDown is true for it in the next frame only.</summary>
+        public static void PressKey(KeyCode key) { Engine.s_KeysDown.Add(key); }
 
         /// <summary>The operating system sends the application to the background (true) or back (false).</summary>
         public static void Pause(bool paused)
