@@ -75,6 +75,8 @@ partial class MainSceneParts
     void TopPanel()
     {
         m_TopPanel = Go("TopPanel", m_Canvas, 0, 8.4f);
+        // The tower's touches: the panel is off while the world map shows, whose MapTouchEventMonitor takes the stages' touches.
+        m_TopPanel.AddComponent<TouchEventMonitor>();
         Transform top = m_TopPanel.transform;
         m_CashBoard = Board<CashBoard>("CashBoard", top, 0.4f);
         m_IdleCashBoard = Board<IdleCashBoard>("IdleCashBoard", top, -0.4f);
@@ -89,9 +91,6 @@ partial class MainSceneParts
         m_DailyRewardsButton.gameObject.AddComponent<ShineEffect>();
         Button("ScrollUpButton", top, m_GameManager, "ScrollUp").transform.localPosition = new Vector3(4.5f, -2.5f, 0);
         Button("ScrollDownButton", m_Canvas, m_GameManager, "ScrollDown").transform.localPosition = new Vector3(4.5f, -7.2f, 0);
-        var camera = Host.Find("Main Camera").GetComponent<ScrollCamera>();
-        Button("FastScrollTopButton", top, camera, "FastScrollToTop").transform.localPosition = new Vector3(3.5f, -2.5f, 0);
-        Button("FastScrollBottomButton", m_Canvas, camera, "FastScrollToBottom").transform.localPosition = new Vector3(3.5f, -7.2f, 0);
     }
 
     /// <summary>
@@ -319,7 +318,9 @@ partial class MainSceneParts
 
     WheelAdsMenuController WheelAdsMenu()
     {
-        var menu = Menu<WheelAdsMenuController>("WheelAdsMenu", m_Canvas, m_Mask);
+        // A mask of its own, that does not dismiss it: the prize is paid only by its Close or x2 button.
+        GameObject mask = Add<Image>(Go("WheelAdsMask", m_Canvas, active: false)).gameObject;
+        var menu = Menu<WheelAdsMenuController>("WheelAdsMenu", m_Canvas, mask);
         Transform t = menu.transform;
         Image[] icons = Many(2, i => Add<Image>(i == 0 ? "Prize" : "PrizeX2", t));
         foreach (Image icon in icons) Text("Text", icon.transform);

@@ -140,10 +140,11 @@ partial class MainSceneParts
             return b.gameObject.AddComponent<SkillButton>();
         });
         m_LabCashButton = Button("CashButton", t);
+        Button supercash = Button("SupercashButton", t);
         m_Laboratory = Add<LaboratoryController>(lab, "m_WorldMap", m_MapController,
             "m_CountrySkills", Skills("Country"), "m_CitySkills", Skills("City"), "m_FutureSkills", Skills("Future"),
-            "m_CashButton", m_LabCashButton, "m_SupercashButton", Button("SupercashButton", t),
-            "m_CashAmount", Text("CashAmount", m_LabCashButton.transform), "m_SupercashAmount", Text("SupercashAmount", t),
+            "m_CashButton", m_LabCashButton, "m_SupercashButton", supercash,
+            "m_CashAmount", Text("CashAmount", m_LabCashButton.transform), "m_SupercashAmount", Text("SupercashAmount", supercash.transform),
             "m_Icon", Add<Image>("Icon", t), "m_Description", Text("Description", t), "m_Default", Text("Default", t),
             "m_Animator", lab.GetComponent<Animator>());
         OnClick(m_LabButton, m_Laboratory, "Show", false);
@@ -160,6 +161,7 @@ partial class MainSceneParts
         Set(m_Effection, "m_TopCashIcons", new[] { m_CashIcon.gameObject, m_MapCashIcon.gameObject },
             "m_TopDiamondIcons", new[] { m_DiamondIcon.gameObject, m_MapDiamondIcon.gameObject });
         Set(m_IAPMenu, "m_IconDiamondInMapView", m_MapDiamondIcon.transform);
+        Add<MapTouchEventMask>(m_Mask, "m_EventMonitor", m_WorldMap.GetComponent<MapTouchEventMonitor>());
         WireBottomBar();
     }
 }

@@ -27,8 +27,8 @@ partial class MainSceneParts
     {
         GameObject view = Go("ScrollView", null);
         ((RectTransform)view.transform).sizeDelta = new Vector2(10.8f, 19.2f);
-        // One finger moves the camera (ScrollCamera); the view itself scrolls by GameManager's calls.
-        m_ScrollView = Add<ScrollRect>(view, "m_Horizontal", false, "m_Vertical", false);
+        // One finger scrolls the tower up and down; GameManager's calls scroll it too.
+        m_ScrollView = Add<ScrollRect>(view, "m_Horizontal", false);
         GameObject background = Go("Background", view.transform);
         Add<SpriteRenderer>(background);
         Add<ThemeController>(background, "key", "background?");
@@ -81,6 +81,10 @@ partial class MainSceneParts
             "m_FloatingArrow", Add<FloatingArrow>("FloatingArrow", shaft.transform),
             "m_MsgKey", "guide02");
         Set(controller, "m_MoveButton", Button("MoveButton", shaft.transform, controller, "OnTouched"));
+        // The floor's button for each worker's place, as AddMiner places them (the miner's own button is the guide's).
+        float[] places = { 1, 2, 0 };
+        for (int i = 0; i < places.Length; i++)
+            Button("WorkerButton" + i, shaft.transform, controller, "Clicked", i).transform.localPosition = new Vector3(places[i], -0.3f, 0);
         return shaft;
     }
 
@@ -123,6 +127,7 @@ partial class MainSceneParts
         m_StatueButton = Button("StatueButton", top.transform, "", -3, 0.5f);
         m_StatueButton.gameObject.SetActive(false);
         m_StatueConfigButton = Button("StatueConfigButton", top.transform, null, 0, 1.5f);
+        m_StatueConfigButton.enabled = false;
         Add<TopMostController>(top, "m_NewShaftButtons", new[] { m_NewShaftButton, diamonds },
             "m_BuildStatueButton", m_StatueButton, "m_StatueSpawnPoint", m_StatueSpawnPoint);
     }
@@ -168,7 +173,7 @@ partial class MainSceneParts
         Add<SpriteRenderer>("Batteries", cargador.transform);
         Text cash = Text("CashText", cargador.transform, "", 0, 0.6f);
         cash.gameObject.AddComponent<SelfDestory>();
-        cash.gameObject.AddComponent<Animator>();
+        Host.AddAnimationEvent(cash.gameObject.AddComponent<Animator>(), "Dismiss", "Destory", 1f);
         var worker = Add<CargadorController>(cargador, "m_CashText", cash,
             "m_StartPoint", Go("StartPoint", house.transform, 3, 0).transform,
             "m_EndPoint", Go("EndPoint", house.transform, -2.5f, 0).transform);

@@ -42,7 +42,10 @@ public static class Player
     static bool Visible(Transform t)
     {
         Camera camera = Camera.main;
-        Vector3 p = camera.WorldToScreenPoint(t.position);
+        if (camera == null) return true;
+        // A canvas lies on the screen itself: its texts are placed from the canvas, whatever the camera does.
+        Canvas canvas = t.GetComponentInParent<Canvas>();
+        Vector3 p = camera.WorldToScreenPoint(canvas == null ? t.position : t.position - canvas.transform.position + camera.transform.position);
         return p.x >= 0 && p.x <= camera.pixelWidth && p.y >= 0 && p.y <= camera.pixelHeight;
     }
 

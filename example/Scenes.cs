@@ -48,8 +48,6 @@ public static partial class Scenes
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>().orthographicSize = 9.6f;
-        camera.AddComponent<TouchEventMonitor>();
-        Add<ScrollCamera>(camera, "m_MinX", 0f, "m_MaxX", 0f, "m_MinY", 0f, "m_MaxY", 20f);
 
         GameObject prefabs = Go("Prefabs", null, active: false);
         var scene = new MainSceneParts(prefabs.transform);

@@ -6,23 +6,20 @@ using Xunit;
 /// <summary>Job 24: dragging and pinching the views, the scroll buttons, the coin flights and the animations.</summary>
 public class ViewTests : GameTest
 {
-    static Transform Camera { get { return Host.Find("Main Camera").transform; } }
-
     [Fact]
-    public void DraggingMovesTheCameraWithinItsBoundsAndFastScrollStepsToTheTop()
+    public void DraggingScrollsTheTowerWithinItsBoundsButNotWhileTheFirstGuideLeads()
     {
         Start();
-        Tutorial();
-        Play("touch 540 1000", "touch 540 800", "release");
-        Assert.Equal(2f, Camera.position.y, 3);
-        Play("touch 540 800", "touch 540 1900", "release");
-        Assert.Equal(0f, Camera.position.y);
-        Host.Press(Host.Find("Canvas/TopPanel/FastScrollTopButton"));
-        Assert.Equal(10f, Camera.position.y);
-        Host.Frame();
-        Assert.Equal(20f, Camera.position.y);
-        Play("click Canvas/FastScrollBottomButton", "wait 0.1");
-        Assert.Equal(0f, Camera.position.y);
+        Play("click Canvas/GuideHelper", "click Canvas/GuideHelper/NewShaftButton(Clone)", "wait 0.5");
+        Transform content = Host.Find("ScrollView/Content").transform;
+        float y = content.localPosition.y;
+        Play("touch 540 1000", "touch 540 900", "release");
+        Assert.Equal(y, content.localPosition.y);
+        Game.AddCash(10);
+        Play("touch 540 1000", "touch 540 900", "release");
+        Assert.Equal(y - 1f, content.localPosition.y, 3);
+        Play("touch 540 900", "touch 540 100", "release");
+        Assert.Equal(1f, Find<ScrollRect>("ScrollView").verticalNormalizedPosition);
     }
 
     [Fact]

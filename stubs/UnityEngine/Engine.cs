@@ -531,6 +531,14 @@ namespace UnityEngine
         /// <summary>Lifts every finger: the touches end in the next frame.</summary>
         public static void Release() { Touch(); }
 
+        /// <summary>Declares an animation event, as a clip holds it: the trigger's clip sends the function to the object's scripts at the time.</summary>
+        public static void AddAnimationEvent(Animator animator, string trigger, string function, float time)
+        {
+            animator.m_EventTrigger = trigger;
+            animator.m_EventFunction = function;
+            animator.m_EventTime = time;
+        }
+
         /// <summary>Presses a key: Input.GetKeyDown is true for it in the next frame only.</summary>
         public static void PressKey(KeyCode key) { Engine.s_KeysDown.Add(key); }
 

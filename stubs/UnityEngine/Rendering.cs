@@ -50,6 +50,8 @@ namespace UnityEngine
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
         [SerializeField] string m_State = "Entry";
         [SerializeField] float m_Speed = 1f;
+        [SerializeField] internal string m_EventTrigger, m_EventFunction;
+        [SerializeField] internal float m_EventTime;
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
 
@@ -60,7 +62,13 @@ namespace UnityEngine
             return h;
         }
 
-        public void SetTrigger(string name) { m_Parameters[StringToHash(name)] = true; }
+        /// <summary>Sets the trigger; the clip it starts sends its animation event, if one is declared, to the object's scripts at its time.</summary>
+        public void SetTrigger(string name)
+        {
+            m_Parameters[StringToHash(name)] = true;
+            if (name != m_EventTrigger) return;
+            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) mb.Invoke(m_EventFunction, m_EventTime);
+        }
         public bool GetBool(string name) { object v; return m_Parameters.TryGetValue(StringToHash(name), out v) && (bool)v; }
         public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }

@@ -199,6 +199,7 @@ namespace UnityEngine.UI
         [SerializeField] RectTransform m_Content;
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
+        static readonly Dictionary<int, ScrollRect> s_Pressed = new Dictionary<int, ScrollRect>();
         static readonly Dictionary<int, ScrollRect> s_Dragging = new Dictionary<int, ScrollRect>();
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
@@ -271,6 +272,10 @@ namespace UnityEngine.UI
                 Touch t = Input.GetTouch(i);
                 var data = new PointerEventData { pointerId = t.fingerId, position = t.position, delta = t.deltaPosition };
                 ScrollRect target;
+                // Picked when the finger goes down, as Unity's event system does: a ScrollRect disabled then gets no drag.
+                if (t.phase == TouchPhase.Began)
+                    s_Pressed[t.fingerId] = Engine.All().Select(go => go.GetComponent<ScrollRect>())
+                        .LastOrDefault(s => s != null && s.isActiveAndEnabled && s.Contains(t.position));
                 if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
                 {
                     if (s_Dragging.TryGetValue(t.fingerId, out target) && target) target.OnEndDrag(data);
@@ -279,9 +284,7 @@ namespace UnityEngine.UI
                 if (t.phase != TouchPhase.Moved) continue;
                 if (!s_Dragging.TryGetValue(t.fingerId, out target) || !target)
                 {
-                    target = Engine.All().Select(go => go.GetComponent<ScrollRect>())
-                        .LastOrDefault(s => s != null && s.isActiveAndEnabled && s.Contains(t.position - t.deltaPosition));
-                    if (target == null) continue;
+                    if (!s_Pressed.TryGetValue(t.fingerId, out target) || target == null || !target.isActiveAndEnabled) continue;
                     s_Dragging[t.fingerId] = target;
                     target.OnBeginDrag(data);
                 }
