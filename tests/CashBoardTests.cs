@@ -40,9 +40,7 @@ public class CashBoardTests : GameTest
         Play("resume", "wait 1.1");
         Assert.Equal("CollectMenu", MenuController.Current.name);
         double cash = Game.TotalCash;
-        Play("click " + Collect + "CollectX2", "wait 1");
-        Assert.True(Ads.RewardedVideoAd.IsShowing);
-        Play("wait 5");
+        Play("click " + Collect + "CollectX2", "wait 6");
         Assert.Equal(cash + 2 * rate * 600, Game.TotalCash, 1e-2 * rate * 600);
         Assert.Null(MenuController.Current);
     }

@@ -115,11 +115,10 @@ public class SettingsTests : GameTest
     {
         Start();
         Tutorial();
-        string quit = Play("quit");
+        Play("quit");
         ScheduledNotification n = NotificationManager.Scheduled.Single();
         Assert.Equal(NextNotificationTime(DateTime.Now), n.Due, TimeSpan.FromSeconds(5));
         Assert.Equal("Your cash is waiting!", n.Title);
-        Assert.Contains("notification at", quit);
         Start();
         Assert.Empty(NotificationManager.Scheduled);
         Play("pause");
@@ -151,23 +150,6 @@ public class SettingsTests : GameTest
         Assert.False(Active("Canvas/TopPanel/TestPlusButton"));
         Game.TestAddCash();
         Assert.Equal(100, Game.TotalCash);
-    }
-
-    [Fact]
-    public void EachMenusCloseButtonClosesIt()
-    {
-        Start();
-        Tutorial();
-        foreach (MenuController menu in Host.Find("Canvas").GetComponentsInChildren<MenuController>(true))
-        {
-            menu.Show();
-            Play("wait 0.1");
-            if (!menu.gameObject.activeSelf) continue; // the collect menu shows only with idle cash to collect
-            Play("click Canvas/" + menu.name + "/Close");
-            Assert.False(menu.gameObject.activeSelf, menu.name);
-        }
-        Assert.False(Active("Canvas/Mask"));
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]

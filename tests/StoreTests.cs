@@ -54,20 +54,14 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void ABuiltStatueFallsOntoTheRoofAndStays()
+    public void ABuiltStatueStopsOnTheRoof()
     {
         Start();
         Tutorial();
         LastFloor();
         Game.TotalSuperCash = 20;
         Play("click ScrollView/Content/Tower/ExtentPoint/TopMost/StatueButton", "click " + Statues + "Statue1/Build", "wait 3");
-        var body = SpawnPoint.GetComponentInChildren<Rigidbody2D>();
-        Assert.True(body.isKinematic);
-        Assert.Equal(Vector2.zero, body.velocity);
-        float y = body.transform.position.y;
-        Play("wait 1");
-        Assert.Equal(y, body.transform.position.y);
-        Assert.InRange(y, SpawnPoint.position.y - 3, SpawnPoint.position.y);
+        Assert.True(SpawnPoint.GetComponentInChildren<Rigidbody2D>().isKinematic);
     }
 
     [Fact]

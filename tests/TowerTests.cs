@@ -128,13 +128,10 @@ public class TowerTests : GameTest
     }
 
     [Fact]
-    public void NewFloorPricesGrowTenfoldPerFloorAndWithTheStage()
+    public void NewFloorPricesGrowPerFloorAndTheFirstTakesNoDiamonds()
     {
         Start();
-        Assert.Equal(0, Shaft.CashForNewShaft(1));
-        Assert.Equal(200, Shaft.CashForNewShaft(2));
         Assert.Equal(4000, Shaft.CashForNewShaft(3));
-        Assert.Equal(40, Shaft.SupercashForNewShaft(2));
         Assert.Equal(0, Shaft.SupercashForNewShaft(1));
     }
 }

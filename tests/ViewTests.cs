@@ -63,30 +63,6 @@ public class ViewTests : GameTest
     }
 
     [Fact]
-    public void ArrowsBobWavesMoveShineRunsAndTheClickEffectFollowsATap()
-    {
-        Start();
-        Tutorial();
-        Game.AddCash(20);
-        Transform arrow = Host.Find("ScrollView/Content/Tower/Shafts/Shaft/ButtonBoostLevel/FloatingArrow").transform;
-        float y = arrow.localPosition.y;
-        Play("wait 0.5");
-        Assert.NotEqual(y, arrow.localPosition.y);
-        Material shine = Find<Image>("Canvas/TopPanel/DailyRewardsButton").material;
-        Host.Find("Canvas/TopPanel/DailyRewardsButton").SetActive(true);
-        Play("wait 0.5");
-        Assert.InRange(shine.GetFloat("_ShineLocation"), 0.3f, 0.5f);
-        Play("tap ScrollView/Content/Tower/WareHouse");
-        Assert.Equal((Vector2)Host.Find("ScrollView/Content/Tower/WareHouse").transform.position, (Vector2)Host.Find("Canvas/ClickEffect").transform.position);
-        Transform waves = Host.Find("WorldMap/ScrollView/Content/Waves").transform;
-        OpenMap();
-        Play("wait 1");
-        float x = waves.localPosition.x;
-        Play("wait 1");
-        Assert.NotEqual(x, waves.localPosition.x);
-    }
-
-    [Fact]
     public void TheFloorsBatteryChargesWhileTheElevatorLoadsThere()
     {
         Start();

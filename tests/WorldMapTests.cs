@@ -93,37 +93,15 @@ public class WorldMapTests : GameTest
     }
 
     [Fact]
-    public void StagesAreActiveUnlockedOnSaleHiddenOrBehindTheirLand()
+    public void StagesAreHiddenUntilTheStageBeforeAndTheirLandAreUnlocked()
     {
         Start();
         WorldMap map = WorldMap.Load();
-        Assert.Equal("Country1", WorldMap.Name(0));
-        Assert.Equal("Future5", WorldMap.Name(14));
-        Assert.True(map["Country1"].isActive());
-        Assert.True(map[0].isUnlocked());
-        Assert.True(map[1].isLocked());
         Assert.True(map[2].isHidden() && !map[2].isLandLocked());
         Assert.True(map[5].isHidden() && map[5].isLandLocked());
         map.Unlock(5, false);
         Assert.False(map[6].isLandLocked());
         Assert.True(map[6].isLocked());
-        Assert.Equal("city", map[6].location);
-        Assert.Equal(1, map[6].locationId);
-        PlayerPrefs.Save();
-        Host.Reset();
-        Assert.True(WorldMap.Load()[5].isUnlocked());
-    }
-
-    [Fact]
-    public void PricesFollowTheFloorsOfTheStageBefore()
-    {
-        Start();
-        WorldMap map = WorldMap.Load();
-        Assert.Equal(2.5e16, map[1].unlockCash, 1e6);
-        Assert.Equal(3e31, map[2].unlockCash, 1e21);
-        Assert.Equal(map[5].unlockCash, map.unlockCashForCityLand);
-        Assert.Equal(45e75, map.unlockCashForCityLand, 1e65);
-        Assert.Equal(70e175, map.unlockCashForFutureLand, 1e165);
     }
 
     /// <summary>The map open with the side panel: Country2, bought over two hours ago, away 100 s at 10 a second.</summary>

@@ -8,7 +8,7 @@ namespace Ads
 {
     public static class RewardedVideoAd
     {
-        public const float Duration = 3f;
+        internal const float Duration = 3f;
 
         static Player s_Player;
 

@@ -9,7 +9,7 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        public static readonly List<string> Events = new List<string>();
+        internal static readonly List<string> Events = new List<string>();
 
         public static bool IsInitialized { get; private set; }
 

@@ -27,7 +27,7 @@ namespace Analytics
 
     public class Flurry : MonoSingleton<Flurry>
     {
-        public static readonly List<string> Events = new List<string>();
+        internal static readonly List<string> Events = new List<string>();
 
         public void StartSession(string apiKeyIOS, string apiKeyAndroid) { Record("StartSession " + apiKeyAndroid); }
         public void LogAppVersion(string version) { Record("AppVersion " + version); }

@@ -6,11 +6,10 @@ using UnityEngine;
 
 namespace Assets.SimpleAndroidNotifications
 {
-    public enum NotificationIcon { Bell, Clock, Event, Heart, Message, Star }
+    public enum NotificationIcon { Bell }
 
     public class ScheduledNotification
     {
-        public int Id;
         public DateTime Due;
         public string Title, Message;
     }
@@ -18,12 +17,10 @@ namespace Assets.SimpleAndroidNotifications
     public static class NotificationManager
     {
         public static readonly List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
-        static int s_NextId;
 
-        public static int Send(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon = NotificationIcon.Bell)
+        public static void Send(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon)
         {
-            Scheduled.Add(new ScheduledNotification { Id = ++s_NextId, Due = DateTime.Now + delay, Title = title, Message = message });
-            return s_NextId;
+            Scheduled.Add(new ScheduledNotification { Due = DateTime.Now + delay, Title = title, Message = message });
         }
 
         public static void CancelAll() { Scheduled.Clear(); }

@@ -7,13 +7,9 @@ using UnityEngine.UI;
 
 namespace UnityEngine.Purchasing
 {
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
-    public class Product
-    {
-        public readonly string id;
-        public Product(string id) { this.id = id; }
-    }
+    public class Product { }
 
     public static class Store
     {
@@ -47,7 +43,7 @@ namespace UnityEngine.Purchasing
 
         void Answer()
         {
-            var product = new Product(productId);
+            var product = new Product();
             if (Store.Answer()) onPurchaseComplete.Invoke(product);
             else onPurchaseFailed.Invoke(product, PurchaseFailureReason.PaymentDeclined);
         }

@@ -16,7 +16,7 @@ using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WebGLPlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android, WebGLPlayer }
 
     public enum SystemLanguage { Chinese, English, Japanese, Unknown }
 
@@ -24,7 +24,7 @@ namespace UnityEngine
     {
         static string s_DataPath;
 
-        public static string dataPath
+        internal static string dataPath
         {
             get
             {
@@ -38,7 +38,7 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string persistentDataPath
+        internal static string persistentDataPath
         {
             get
             {
@@ -69,7 +69,7 @@ namespace UnityEngine
 
     public interface ILogger { bool logEnabled { get; set; } }
 
-    public class Logger : ILogger { public bool logEnabled { get; set; } = true; }
+    class Logger : ILogger { public bool logEnabled { get; set; } = true; }
 
     public static class Debug
     {
@@ -83,13 +83,13 @@ namespace UnityEngine
         public static void Log(object message) { Write("Log", message); }
         public static void LogWarning(object message) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
-        public static void LogException(Exception e) { Engine.Report(e); }
+        internal static void LogException(Exception e) { Engine.Report(e); }
     }
 
     public class TextAsset : Object
     {
         public string text { get; private set; }
-        public TextAsset(string text) { this.text = text; }
+        internal TextAsset(string text) { this.text = text; }
     }
 
     public static class Resources
@@ -132,7 +132,6 @@ namespace UnityEngine
                 if (!System.IO.File.Exists(s_File)) return s_Values;
                 JsonNode root = JsonNode.Parse(System.IO.File.ReadAllText(s_File));
                 foreach (var kv in root["int"].AsObject()) s_Values[kv.Key] = kv.Value.GetValue<int>();
-                foreach (var kv in root["float"].AsObject()) s_Values[kv.Key] = kv.Value.GetValue<float>();
                 foreach (var kv in root["string"].AsObject()) s_Values[kv.Key] = kv.Value.GetValue<string>();
                 return s_Values;
             }
@@ -141,25 +140,22 @@ namespace UnityEngine
         internal static void Reload() { s_Values = null; }
 
         public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value; }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
             var root = new JsonObject();
-            foreach (var type in new[] { "int", "float", "string" })
+            foreach (var type in new[] { "int", "string" })
             {
                 var section = new JsonObject();
                 foreach (var kv in Values.OrderBy(kv => kv.Key, StringComparer.Ordinal))
                 {
-                    if ((type == "int" && kv.Value is int) || (type == "float" && kv.Value is float) || (type == "string" && kv.Value is string))
-                        section[kv.Key] = kv.Value is int ? JsonValue.Create((int)kv.Value) : kv.Value is float ? JsonValue.Create((float)kv.Value) : JsonValue.Create((string)kv.Value);
+                    if ((type == "int") == (kv.Value is int))
+                        section[kv.Key] = kv.Value is int ? JsonValue.Create((int)kv.Value) : JsonValue.Create((string)kv.Value);
                 }
                 root[type] = section;
             }
@@ -171,12 +167,11 @@ namespace UnityEngine
     /// <summary>Unity's JsonUtility: public and [SerializeField] fields of [Serializable] types, arrays and List&lt;T&gt;.</summary>
     public static class JsonUtility
     {
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             var sb = new StringBuilder();
             WriteObject(sb, obj);
-            return prettyPrint ? JsonNode.Parse(sb.ToString()).ToJsonString(new JsonSerializerOptions { WriteIndented = true }) : sb.ToString();
+            return sb.ToString();
         }
 
         public static T FromJson<T>(string json) { return (T)Read(JsonNode.Parse(json), typeof(T)); }

@@ -41,16 +41,15 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.s_Time; } }
         public static float deltaTime { get { return Engine.Step; } }
-        public static float fixedDeltaTime { get { return Engine.Step; } }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
-        public int fingerId;
+        internal int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
+        internal Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
@@ -252,7 +251,7 @@ namespace UnityEngine
                 if (mb != null)
                 {
                     StopCoroutines(mb);
-                    CancelInvoke(mb, null);
+                    s_Invokes.RemoveAll(i => i.mb == mb);
                     if (messages && mb.m_Awoken) Messages.Send(mb, "OnDestroy");
                     s_Behaviours.Remove(mb);
                 }
@@ -266,11 +265,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
         {
             s_Invokes.Add(new InvokeEntry { mb = mb, name = name, time = s_Time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour mb, string name)
-        {
-            s_Invokes.RemoveAll(i => i.mb == mb && (name == null || i.name == name));
         }
 
         static void RunInvokes()

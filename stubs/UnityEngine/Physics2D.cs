@@ -13,7 +13,6 @@ namespace UnityEngine
         [field: SerializeField] public Vector2 velocity { get; set; }
         [field: SerializeField] public float angularVelocity { get; set; }
         [field: SerializeField] public bool isKinematic { get; set; }
-        [field: SerializeField] public float gravityScale { get; set; } = 1f;
     }
 
     public abstract class Collider2D : Behaviour
@@ -76,7 +75,7 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
+        internal Collider2D collider;
         public GameObject gameObject { get { return collider.gameObject; } }
     }
 
@@ -87,7 +86,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        static readonly Vector2 s_Gravity = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> s_Touching = new HashSet<(Collider2D, Collider2D)>();
 
         static IEnumerable<Collider2D> Colliders()
@@ -105,7 +104,7 @@ namespace UnityEngine
             var bodies = Engine.All().Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList();
             foreach (Rigidbody2D body in bodies)
             {
-                if (!body.isKinematic) body.velocity += gravity * body.gravityScale * dt;
+                if (!body.isKinematic) body.velocity += s_Gravity * dt;
                 if (body.velocity != Vector2.zero) body.transform.position += (Vector3)(body.velocity * dt);
                 if (body.angularVelocity != 0)
                 {

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0f; }
     }
 
     public class Renderer : Behaviour
@@ -48,7 +47,7 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
-        [SerializeField] string m_State = "Entry";
+        [SerializeField] int m_State;
         [SerializeField] float m_Speed = 1f;
         [SerializeField] internal string m_EventTrigger, m_EventFunction;
         [SerializeField] internal float m_EventTime;
@@ -73,14 +72,9 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public void SetInteger(int id, int value) { m_Parameters[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { object v; return m_Parameters.TryGetValue(id, out v) ? (int)v : 0; }
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { m_State = stateName; }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { m_State = "#" + stateNameHash; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo { fullPathHash = m_State.StartsWith("#") ? int.Parse(m_State.Substring(1)) : StringToHash(m_State) };
-        }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { m_State = stateNameHash; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { fullPathHash = m_State }; }
     }
 
     public class AudioClip : Object { }

@@ -75,9 +75,8 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public int pointerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
+        public int pointerId { get; internal set; }
+        internal Vector2 delta;
     }
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
@@ -164,8 +163,6 @@ namespace UnityEngine.UI
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; } }
 
         public float value
         {
@@ -203,14 +200,11 @@ namespace UnityEngine.UI
         static readonly Dictionary<int, ScrollRect> s_Dragging = new Dictionary<int, ScrollRect>();
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 
         protected virtual void Awake() { }
         protected virtual void OnEnable() { }
         protected virtual void LateUpdate() { }
         public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnEndDrag(PointerEventData eventData) { }
 
         /// <summary>Where the content's edge stands between its two ends along an axis (0 = x, 1 = y): 0 at the left or bottom, 1 at the right or top.</summary>
         float GetNormalized(int axis)
@@ -270,17 +264,13 @@ namespace UnityEngine.UI
             for (int i = 0; i < Input.touchCount; i++)
             {
                 Touch t = Input.GetTouch(i);
-                var data = new PointerEventData { pointerId = t.fingerId, position = t.position, delta = t.deltaPosition };
+                var data = new PointerEventData { pointerId = t.fingerId, delta = t.deltaPosition };
                 ScrollRect target;
                 // Picked when the finger goes down, as Unity's event system does: a ScrollRect disabled then gets no drag.
                 if (t.phase == TouchPhase.Began)
                     s_Pressed[t.fingerId] = Engine.All().Select(go => go.GetComponent<ScrollRect>())
                         .LastOrDefault(s => s != null && s.isActiveAndEnabled && s.Contains(t.position));
-                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
-                {
-                    if (s_Dragging.TryGetValue(t.fingerId, out target) && target) target.OnEndDrag(data);
-                    s_Dragging.Remove(t.fingerId);
-                }
+                if (t.phase == TouchPhase.Ended) s_Dragging.Remove(t.fingerId);
                 if (t.phase != TouchPhase.Moved) continue;
                 if (!s_Dragging.TryGetValue(t.fingerId, out target) || !target)
                 {

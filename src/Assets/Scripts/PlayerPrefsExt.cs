@@ -17,7 +17,7 @@ public static class PlayerPrefsExt
             m_Prefix = prefix;
         }
 
-        public int GetInt(string key, int defaultValue = 0) { return PlayerPrefs.GetInt(m_Prefix + key, defaultValue); }
+        public int GetInt(string key) { return PlayerPrefs.GetInt(m_Prefix + key); }
         public void SetInt(string key, int value) { PlayerPrefs.SetInt(m_Prefix + key, value); }
         public bool GetBool(string key) { return GetInt(key) != 0; }
         public void SetBool(string key, bool value) { SetInt(key, value ? 1 : 0); }
@@ -53,7 +53,7 @@ public static class PlayerPrefsExt
 
     public static Prefixed For(string name) { return new Prefixed(name); }
 
-    public static int GetInt(string key, int defaultValue = 0) { return s_Global.GetInt(key, defaultValue); }
+    public static int GetInt(string key) { return s_Global.GetInt(key); }
     public static void SetInt(string key, int value) { s_Global.SetInt(key, value); }
     public static bool GetBool(string key) { return s_Global.GetBool(key); }
     public static void SetBool(string key, bool value) { s_Global.SetBool(key, value); }

@@ -22,9 +22,9 @@ public class MapSlice
     }
 
     /// <summary>
-    /// Priced as the next floor would be after the last floor of the stage before it: the price of floor
-    /// number 2 of this stage (Shaft.CashForNewShaft), 10^(gid-1) * (15 + (id+1)*5), where gid is the global
-    /// id of this stage's first floor. Country2 costs 2.5e16, about what Country1's last floor costs.
+    /// Priced from the floors' prices (Shaft.CashForNewShaft): 10^(gid-1) * (15 + (id+1)*5), where gid is the
+    /// global id of this stage's first floor, a tenth of what floor 2 of this stage costs. Country2 costs 2.5e16,
+    /// about what Country1's last floor costs (2.8e16).
     /// </summary>
     public double unlockCash
     {
