@@ -50,7 +50,7 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, parent, true, worldPositionStays);
         }
 
-        public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
+        public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

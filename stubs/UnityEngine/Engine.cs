@@ -83,7 +83,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<Object, double>> s_ToDestroy = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> s_ToDestroy = new List<Object>();
         static string s_PendingScene;
         static AsyncOperation s_Loading;
         static string s_LoadingScene;
@@ -200,21 +200,21 @@ namespace UnityEngine
         }
 
         // ---- destroy ----
-        internal static void Destroy(Object obj, float t)
+        /// <summary>Destroys the object at the end of the frame.</summary>
+        internal static void Destroy(Object obj)
         {
             if (obj == null) return;
             var go = obj as GameObject;
-            if (go != null && t <= 0) go.m_PendingDestroy = true;
-            s_ToDestroy.Add(new KeyValuePair<Object, double>(obj, s_Time + t));
+            if (go != null) go.m_PendingDestroy = true;
+            s_ToDestroy.Add(obj);
         }
 
         static void ProcessDestroys()
         {
-            foreach (var entry in s_ToDestroy.ToArray())
+            foreach (Object obj in s_ToDestroy.ToArray())
             {
-                if (entry.Value > s_Time + 1e-6) continue;
-                s_ToDestroy.Remove(entry);
-                DestroyNow(entry.Key);
+                s_ToDestroy.Remove(obj);
+                DestroyNow(obj);
             }
         }
 
