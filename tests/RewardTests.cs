@@ -112,12 +112,15 @@ public class RewardTests : GameTest
         Assert.Equal(DateTime.Now.Day % 7 == 2 || DateTime.Now.Day % 7 == 6 ? 1 : 0, style);
         Assert.Equal(style == 0 ? "50" : "10", Text(Wheel + "Price"));
         Assert.Equal("Spins left today: 10", Text(Wheel + "RemainTimes"));
+        // Seeded: the first draw is the rare 1000 (segment 6), drawn again: the last segment, 9.
+        UnityEngine.Random.InitState(21);
         Play("click " + Wheel + "Spin", "wait 0.5");
         Assert.True(Find<Rigidbody2D>(Wheel + "Dial").angularVelocity < 0);
         Play("wait 4");
         Assert.Equal(0, Find<Rigidbody2D>(Wheel + "Dial").angularVelocity);
         Assert.Equal("Spins left today: 9", Text(Wheel + "RemainTimes"));
         int id = Mathf.FloorToInt(Host.Find(Wheel + "Dial").transform.eulerAngles.z) / 36;
+        Assert.Equal(9, id);
         string prize = Text(Wheel + "Dial/Prize" + id);
         Assert.Equal("WheelAdsMenu", MenuController.Current.name);
         Assert.Equal(prize, Text("Canvas/WheelAdsMenu/Prize/Text"));

@@ -63,6 +63,11 @@ public abstract class AbstractCashBoard : MonoBehaviour
 
     protected virtual void Start()
     {
+        LocalizationManager localization_mgr = LocalizationManager.instance;
+        HOURS = localization_mgr.GetLocalizedValue("H");
+        MINUTES = localization_mgr.GetLocalizedValue("M");
+        SECONDS = localization_mgr.GetLocalizedValue("second");
+
         Clear();
 
         if (m_Increasements != null)
@@ -73,12 +78,6 @@ public abstract class AbstractCashBoard : MonoBehaviour
             };
             Reset();
         }
-
-        LocalizationManager localization_mgr = LocalizationManager.instance;
-        HOURS = localization_mgr.GetLocalizedValue("H");
-        MINUTES = localization_mgr.GetLocalizedValue("M");
-        SECONDS = localization_mgr.GetLocalizedValue("second");
-        
     }
 
     public void Reset()

@@ -22,7 +22,7 @@ public class BackgroundManipulator : MonoBehaviour {
         GameManager.Instance.OnNewShaft += OnNewShaft;
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         GameManager.Instance.OnNewShaft -= OnNewShaft;
     }

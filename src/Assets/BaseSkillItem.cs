@@ -108,6 +108,8 @@ public class BaseSkillItem : MonoBehaviour
 
     void Update()
     {
+        if (m_Skill == null)
+            return;
         if (!m_Skill.isLearned())
         {
             state = State.LOCKED;

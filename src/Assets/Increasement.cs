@@ -54,7 +54,7 @@ public class Increasements
 
     static int Compare(Increasement inc1, Increasement inc2)
     {
-        return inc2.remainTime - inc1.remainTime > 0 ? -1 : 1;
+        return inc1.remainTime.CompareTo(inc2.remainTime);
     }
 
     public void Sort()

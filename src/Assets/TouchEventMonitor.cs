@@ -21,7 +21,7 @@ public class TouchEventMonitor : MonoBehaviour {
         }
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.touchCount > 0)
         {

@@ -90,7 +90,8 @@ public class WareHouseController : CloneableSpawner
 
     void OnDestroy()
     {
-        Model.Backup();
+        if (Initialized)
+            Model.Backup();
     }
 
     void LateUpdate()

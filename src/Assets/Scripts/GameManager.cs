@@ -342,7 +342,7 @@ public class GameManager : MonoBehaviour
     }
     public void ClosePopup() {
         m_WorldMap.SetActive(false);
-        if (!m_DailyRewardsPage.m_IsGuiding)
+        if (m_DailyRewardsPage != null && !m_DailyRewardsPage.m_IsGuiding)
         {
             m_DailyRewardsPage.gameObject.SetActive(false);
         }

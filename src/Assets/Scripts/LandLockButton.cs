@@ -38,6 +38,7 @@ public class LandLockButton : MonoBehaviour
             m_CashText.transform.parent.gameObject.SetActive(false);
             return;
         }
+        m_CashText.transform.parent.gameObject.SetActive(true);
 
 		if (m_FirstStageID == 5)
 			m_CashToUnlock = WorldMap.Load().unlockCashForCityLand;

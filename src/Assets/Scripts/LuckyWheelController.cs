@@ -175,12 +175,12 @@ public class LuckyWheelController : AbstractLayer {
     }
 
     protected IEnumerator OnPointerRotate() {
-        int id = UnityEngine.Random.Range(0, 9);
+        int id = UnityEngine.Random.Range(0, 10);
         float curAngle = m_RigidBody.transform.eulerAngles.z;
         if (TROPHIES[id].twice) {
-            id = UnityEngine.Random.Range(0, 9);
+            id = UnityEngine.Random.Range(0, 10);
         }
-        float nextAngle = UnityEngine.Random.Range(0, 9) * 36f + 18f;
+        float nextAngle = id * 36f + 18f;
         float velocity = -(1440 + curAngle - nextAngle) / 1.5f;
         m_RigidBody.isKinematic = true;
         m_RigidBody.angularVelocity = velocity;

@@ -54,7 +54,7 @@ public class SDKConfigManager : MonoBehaviour {
 
 		string filePath = System.IO.Path.Combine (Application.streamingAssetsPath, config);
 		string dataAsJson = null;
-		if (Application.platform == RuntimePlatform.WebGLPlayer) {
+		if (Application.platform == RuntimePlatform.WebGLPlayer || Application.platform == RuntimePlatform.Android) {
 			WWW www = new WWW (filePath);
 			while (!www.isDone) {
 				// Wait until File is completely loaded.

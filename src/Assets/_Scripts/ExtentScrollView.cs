@@ -20,7 +20,7 @@ namespace GALDAVIK{
 			GameManager.Instance.OnNewShaft += OnNewShaft;
 		}
 		
-		void OnDisable(){
+		void OnDestroy(){
 			GameManager.Instance.OnNewShaft -= OnNewShaft;
 		}
 		

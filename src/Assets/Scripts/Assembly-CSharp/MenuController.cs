@@ -121,7 +121,7 @@ public class MenuController : MonoBehaviour
 
 	public bool isShowing()
 	{
-		return this == Current;
+		return this == Current || StackStyles.Contains(this);
 	}
 
 	public static void DismissCurrent()

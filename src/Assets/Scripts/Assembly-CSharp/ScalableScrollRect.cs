@@ -22,6 +22,7 @@ public class ScalableScrollRect : ScrollRect
 
 	protected override void OnEnable()
 	{
+		base.OnEnable();
 		content.transform.localPosition = m_Position;
 		content.transform.localScale = m_Scale;
 	}

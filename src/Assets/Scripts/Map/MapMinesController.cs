@@ -112,6 +112,7 @@ public class MapMinesController : MonoBehaviour
         // update state
         m_Outline.SetActive(false);
         m_SpriteRenderer.color = new Color(0.5f, 0.5f, 0.5f, 1);
+        m_SpriteRenderer.enabled = true;
 
         if (mapSlice.isHidden())
         {

@@ -55,7 +55,7 @@ public class ThemeManager : MonoBehaviour {
 		themeConstume = new Dictionary<string, string> ();
 		string filePath = Path.Combine (Application.streamingAssetsPath, filename);
 		string dataAsJson = null;
-		if (Application.platform == RuntimePlatform.WebGLPlayer) {
+		if (Application.platform == RuntimePlatform.WebGLPlayer || Application.platform == RuntimePlatform.Android) {
 			WWW www = new WWW (filePath);
 			while (!www.isDone) {
 				// Wait until File is completely loaded.

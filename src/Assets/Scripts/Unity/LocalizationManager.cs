@@ -93,6 +93,7 @@ namespace Unity
             if (dataAsJson == null || dataAsJson.Length == 0)
             {
                 Debug.Log("Localized data not found!");
+                return;
             }
 
             LocalizationData loadedData = JsonUtility.FromJson<LocalizationData>(dataAsJson);

@@ -29,11 +29,12 @@ namespace Unity
             if (!localizedValue.Contains("{0}"))
             {
                 m_Text.text = localizedValue;
+                LocalizationManager.instance.OnLanguageChanged -= OnLanguageChanged;
                 LocalizationManager.instance.OnLanguageChanged += OnLanguageChanged;
             }
         }
 
-        void OnDisable()
+        void OnDestroy()
         {
             if (LocalizationManager.instance)
             {
