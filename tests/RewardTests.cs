@@ -140,6 +140,13 @@ public class RewardTests : GameTest
         string twice = Text("Canvas/WheelAdsMenu/PrizeX2/Text");
         Play("click Canvas/WheelAdsMenu/WatchX2", "wait 5");
         Assert.Equal(twice, Game.TotalSuperCash != diamonds ? (Game.TotalSuperCash - diamonds).ToString() : CashUtil.CashToString(Game.TotalCash - cash));
+        // The back key closes the prize dialog as its Close does: the prize is paid and the map can close.
+        Play("click " + Wheel + "Spin", "wait 4.5");
+        diamonds = Game.TotalSuperCash;
+        cash = Game.TotalCash;
+        string prize = Text("Canvas/WheelAdsMenu/Prize/Text");
+        Play("back", "wait 2");
+        Assert.Equal(prize, Game.TotalSuperCash != diamonds ? (Game.TotalSuperCash - diamonds).ToString() : CashUtil.CashToString(Game.TotalCash - cash));
         PlayerPrefsExt.SetInt(Key.DIALTIMES, 0);
         Play("click WorldMap/Close");
         OpenWheel();

@@ -80,6 +80,8 @@ public class SkillTests : GameTest
         Assert.Equal("Use", Text(Row + "/Text"));
         Play("click Canvas/SkillMenu/Skill1/Button");
         Assert.Equal("Learn this skill in the laboratory first.", Text("Canvas/AlertMessage/Message"));
+        // The skills are loaded again at resume: the open menu uses the loaded one.
+        Play("pause", "resume");
         Play("click " + Row, "wait 1.1");
         Assert.StartsWith("Active: 02 m 5", Text(Row + "/Text"));
         Play("click " + Row);

@@ -108,6 +108,8 @@ public class BaseSkillItem : MonoBehaviour
 
     void Update()
     {
+        if (SkillsManager.instance != null)
+            m_Skill = SkillsManager.instance.GetSkill(5 * GameManager.Instance.GetLandID() + m_Id);
         if (m_Skill == null)
             return;
         if (!m_Skill.isLearned())

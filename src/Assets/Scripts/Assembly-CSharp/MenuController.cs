@@ -161,7 +161,7 @@ public class MenuController : MonoBehaviour
 
 		if (topMenu != null) 
 		{
-			topMenu.Dismiss ();
+			topMenu.m_Close.onClick.Invoke ();
 		}
 	}
 }
