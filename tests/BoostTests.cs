@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 5: boosting floors, the elevator and the warehouse; the rules of Base.</summary>
+/// <summary>Boosting floors, the elevator and the warehouse; the rules of Base.</summary>
 public class BoostTests : GameTest
 {
     const string Tower = "ScrollView/Content/Tower/";

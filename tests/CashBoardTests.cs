@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7, 8 and 9: offline earnings, cash multipliers and the video's x2; the rules of the cash boards.</summary>
+/// <summary>Offline earnings, cash multipliers and the video's x2; the rules of the cash boards.</summary>
 public class CashBoardTests : GameTest
 {
     const string Collect = "Canvas/CollectMenu/";

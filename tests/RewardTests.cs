@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10 and 11: daily rewards and the lucky wheel.</summary>
+/// <summary>Daily rewards and the lucky wheel.</summary>
 public class RewardTests : GameTest
 {
     const string Page = "Canvas/DailyRewards/";

@@ -4,7 +4,7 @@ using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 19, 21, 23, 25 and 26: settings, language, rating, notifications, the debug build, closing menus.</summary>
+/// <summary>Settings, language, rating, notifications, the debug build, closing menus.</summary>
 public class SettingsTests : GameTest
 {
     const string Config = "Canvas/ConfigMenu/";

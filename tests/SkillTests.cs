@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14, 15 and 6: the laboratory, skills in use and automation; the rules of Skill and SkillsManager.</summary>
+/// <summary>The laboratory, skills in use and automation; the rules of Skill and SkillsManager.</summary>
 public class SkillTests : GameTest
 {
     const string Lab = "WorldMap/Laboratory/";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Jobs 16, 17 and 18: statues, the shop and in-app purchases.</summary>
+/// <summary>Statues, the shop and in-app purchases.</summary>
 public class StoreTests : GameTest
 {
     const string Statues = "Canvas/StatueMenu/";

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 3, 4 and 22: boot, the first-run guide, building floors, production and saving.</summary>
+/// <summary>Boot, the first-run guide, building floors, production and saving.</summary>
 public class TowerTests : GameTest
 {
     const string Tower = "ScrollView/Content/Tower/";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 24: dragging and pinching the views, the scroll buttons, the coin flights and the animations.</summary>
+/// <summary>Dragging and pinching the views, the scroll buttons, the coin flights and the animations.</summary>
 public class ViewTests : GameTest
 {
     [Fact]

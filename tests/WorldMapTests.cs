@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 12, 13 and 20: the world map, the side panel and statistics; the rules of WorldMap and MapSlice.</summary>
+/// <summary>The world map, the side panel and statistics; the rules of WorldMap and MapSlice.</summary>
 public class WorldMapTests : GameTest
 {
     const string Map = "WorldMap/ScrollView/Content/";
