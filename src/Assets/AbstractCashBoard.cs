@@ -129,19 +129,19 @@ public abstract class AbstractCashBoard : MonoBehaviour
             temp = true;
         }
 
-        bool needRebuild = false;
+        bool extended = false;
         foreach (Increasement inc in m_Increasements.datas)
         {
             if (inc.factor == factor && inc.temp == temp)
             {
                 if (time == long.MaxValue || inc.remainTime == long.MaxValue) continue;
                 inc.remainTime += time;
-                needRebuild = true;
+                extended = true;
                 break;
             }
         }
 
-        if (!needRebuild)
+        if (!extended)
         {
             m_Increasements.Add(new Increasement(factor, time, temp));
             SetIncreaseFactor(m_Factor + factor);

@@ -26,7 +26,7 @@ public class ThemeController : MonoBehaviour {
     {
         if (!gameObject.activeSelf)
             return;
-        string file_name = ThemeManager.instance.GetThemeConstumeDate(key);
+        string file_name = ThemeManager.instance.GetThemeConstumeData(key);
         if (file_name == null)
             return;
         Sprite sprite = Resources.Load<Sprite>(file_name);

@@ -18,7 +18,7 @@ public class BatteryAnimation : MonoBehaviour {
         m_Animator = GetComponent<Animator>();
         m_Sprites = new Sprite[m_SpriteKeys.Length];
         for (int i = 0; i < m_SpriteKeys.Length; ++i) {
-            string path = ThemeManager.instance.GetThemeConstumeDate(m_SpriteKeys[i]);
+            string path = ThemeManager.instance.GetThemeConstumeData(m_SpriteKeys[i]);
             if (path == null) {
                 m_Sprites = null;
                 m_Animator.enabled = true;

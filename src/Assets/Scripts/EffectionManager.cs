@@ -46,18 +46,18 @@ public class EffectionManager : RewardEffection
 
     public void ShowEffection(CollectButton button, Transform startMark, Transform endMark, bool isCoin, GameObject template, float speed, float range, int count)
     {
-        GameObject topEwardIcon = null;
+        GameObject topRewardIcon = null;
         if (isCoin)
         {
-            topEwardIcon = GameManager.Instance.IsWorldMapOpened() ? m_TopCashIcons[1] : m_TopCashIcons[0];
+            topRewardIcon = GameManager.Instance.IsWorldMapOpened() ? m_TopCashIcons[1] : m_TopCashIcons[0];
         }
         else
         {
-            topEwardIcon = GameManager.Instance.IsWorldMapOpened() ? m_TopDiamondIcons[1] : m_TopDiamondIcons[0];
+            topRewardIcon = GameManager.Instance.IsWorldMapOpened() ? m_TopDiamondIcons[1] : m_TopDiamondIcons[0];
         }
-        if (topEwardIcon != null)
+        if (topRewardIcon != null)
         {
-            endMark = topEwardIcon.transform;
+            endMark = topRewardIcon.transform;
         }
 
         StartCoroutine(AnimateCashIcon(button, startMark, endMark, isCoin, template, speed, range, count));

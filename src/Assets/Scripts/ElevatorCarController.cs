@@ -239,12 +239,12 @@ public class ElevatorCarController : Touchable
 
                 GameManager.Instance.PlayAudioSource(m_AudioSource, m_Electronic, 1);
 
-                var s = Util.Math.Clamp(model.current, 0, Model.Remain());
+                var amount = Util.Math.Clamp(model.current, 0, Model.Remain());
 
-                Model.current += s;
-				model.current -= s;
+                Model.current += amount;
+				model.current -= amount;
 				
-				Invoke("Resume", (float)(s/Model.loadingSpeed));
+				Invoke("Resume", (float)(amount/Model.loadingSpeed));
 			}
 			else
 			{

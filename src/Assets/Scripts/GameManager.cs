@@ -742,8 +742,8 @@ public class GameManager : MonoBehaviour
             PlayerPrefsExt.SetInt(Key.MAX_GLOBAL_SHAFTID, globalShaftId);
 
             int newShaftIndex = m_TotalShaftNumber == MaxShaftNumber ? MaxShaftNumber : m_TotalShaftNumber + 1;
-            double ConvertRate = Shaft.CashForNewShaft(newShaftIndex) / Shaft.SupercashForNewShaft(newShaftIndex);
-            PlayerPrefsExt.SetDouble(Key.CONVERT_RATE, ConvertRate);
+            double convertRate = Shaft.CashForNewShaft(newShaftIndex) / Shaft.SupercashForNewShaft(newShaftIndex);
+            PlayerPrefsExt.SetDouble(Key.CONVERT_RATE, convertRate);
         }
     }
 
@@ -886,14 +886,14 @@ public class GameManager : MonoBehaviour
         PlayGraceful();
     }
 
-    public void ShowRateMenu(float probablity = 0.1f) {
+    public void ShowRateMenu(float probability = 0.1f) {
         int count = PlayerPrefsExt.GetInt(Key.GOOD_RATE_COUNT);
         if (count >= 2) {
             return;
         }
         PlayerPrefsExt.SetBool(Key.DID_SIGNIFICANT_EVENT, true);
         float randomKey = UnityEngine.Random.Range(0.0f, 1.0f);
-        if (randomKey <= probablity) {
+        if (randomKey <= probability) {
             StarsMenuController.instance.Show();
         }
     }
@@ -1009,7 +1009,7 @@ public class GameManager : MonoBehaviour
 
     public double ConvertDiamondsToCash(int diamonds) {
 
-        double ConvertRate = PlayerPrefsExt.GetDouble(Key.CONVERT_RATE);
-        return diamonds * ConvertRate;
+        double convertRate = PlayerPrefsExt.GetDouble(Key.CONVERT_RATE);
+        return diamonds * convertRate;
     }
 }

@@ -47,12 +47,12 @@ public class SDKConfigManager : MonoBehaviour {
 			debug = Random.Range(0, 2) + 1; //1-release, 2-debug
 			PlayerPrefs.SetInt("CDEBUG", debug);
 		}
-		var config = "sdk_config_release.json";
+		var configFile = "sdk_config_release.json";
 		if (debug > 1) {
-			config = "sdk_config_debug.json";
+			configFile = "sdk_config_debug.json";
 		}
 
-		string filePath = System.IO.Path.Combine (Application.streamingAssetsPath, config);
+		string filePath = System.IO.Path.Combine (Application.streamingAssetsPath, configFile);
 		string dataAsJson = null;
 		if (Application.platform == RuntimePlatform.WebGLPlayer || Application.platform == RuntimePlatform.Android) {
 			WWW www = new WWW (filePath);

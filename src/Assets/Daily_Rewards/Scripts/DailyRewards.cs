@@ -55,8 +55,8 @@ public class DailyRewards : MonoBehaviour
 		    m_HUDButton.gameObject.SetActive(false);
 
             int diamonds = DAILY_REWARDS[m_CurrentID];
-            var b = m_RewardButton.GetComponent<CollectButton>();
-            b.OnEffectFinish = () => {
+            var collectButton = m_RewardButton.GetComponent<CollectButton>();
+            collectButton.OnEffectFinish = () => {
                 GameManager.Instance.AddSuperCash(diamonds);
                 if (m_IsGuiding)
                 {
@@ -65,7 +65,7 @@ public class DailyRewards : MonoBehaviour
                 }
             };
 		    GameManager.Instance.PlayAudioSource(m_AudioSource, 1, false);
-            b.ShowCollectEffect();
+            collectButton.ShowCollectEffect();
 			gameObject.SetActive(false);
 			m_CurrentID++;
 

@@ -40,33 +40,33 @@ public class MapMinesController : MonoBehaviour
     void Start()
     {
         Image[] images = GetComponentsInChildren<Image>();
-        foreach (Image map in images)
+        foreach (Image image in images)
         {
-            if (map.name == "Lock")
+            if (image.name == "Lock")
             {
-                m_Lock = map;
+                m_Lock = image;
             }
-            else if (map.name == "Unknown")
+            else if (image.name == "Unknown")
             {
-                m_HiddenMask = map;
+                m_HiddenMask = image;
             }
-            else if (map.name == "Switch")
+            else if (image.name == "Switch")
             {
-                m_Building = map;
+                m_Building = image;
             }
-            else if (map.name == "Statue")
+            else if (image.name == "Statue")
             {
-                m_Statue = map;
+                m_Statue = image;
             }
-            else if (map.name == "Cash")
+            else if (image.name == "Cash")
             {
-                m_Cash = map;
+                m_Cash = image;
             }
             else {
                 continue;
             }
             
-            map.gameObject.SetActive(false);
+            image.gameObject.SetActive(false);
         }
 
         m_SpriteRenderer = GetComponent<SpriteRenderer>();

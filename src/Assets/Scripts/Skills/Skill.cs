@@ -99,12 +99,12 @@ public class Skill
 		if (remain_times [i] == 0 && remain_frozens [i] == 0)
 			return;
 
-		var theme = GameManager.Instance.Stage;
+		var stage = GameManager.Instance.Stage;
 		var dt = System.DateTime.Parse (
-			PlayerPrefsExt.For(theme).GetString(Key.QUITTIME)
+			PlayerPrefsExt.For(stage).GetString(Key.QUITTIME)
 		);
-		var dict = GameManager.Instance.Now ().Subtract (dt);
-		var seconds = System.Convert.ToInt32 (dict.TotalSeconds);
+		var elapsed = GameManager.Instance.Now ().Subtract (dt);
+		var seconds = System.Convert.ToInt32 (elapsed.TotalSeconds);
 		UpdateTime (i, seconds);
 	}
 

@@ -34,8 +34,8 @@ public class Statue
 		new Statue(4, "Golden", (int)State.UNBOUGHT, 2.0f, 800, "Sprites/Probs/Statues/Golden"),
     };
 
-    public static Statue GetStatue(string stage, int id)
+    public static Statue GetStatue(string stage, int index)
     {
-        return m_Models[id];
+        return m_Models[index];
     }
 }

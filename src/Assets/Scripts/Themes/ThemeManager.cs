@@ -81,7 +81,7 @@ public class ThemeManager : MonoBehaviour {
 		}
 	}
 
-	public string GetThemeConstumeDate(string key) {
+	public string GetThemeConstumeData(string key) {
 		if (themeConstume != null && themeConstume.ContainsKey (key)) {
 			string value = themeConstume [key];
 			if (key.Contains ("?")) {
@@ -102,7 +102,7 @@ public class ThemeManager : MonoBehaviour {
 
 		LoadThemeConstumeData ("theme_" + theme + ".json");
 
-		string musicFile = GetThemeConstumeDate("music");
+		string musicFile = GetThemeConstumeData("music");
 		if ( musicFile != m_MusicName || !m_AudioSource.isPlaying ) 
 		{
 			m_MusicName = musicFile;

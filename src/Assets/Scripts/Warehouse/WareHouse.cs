@@ -102,9 +102,9 @@ public class WareHouse : Base
         level = 0;
     }
 
-    public override void Boost(int n = 1)
+    public override void Boost(int levels = 1)
     {
-        base.Boost(n);
+        base.Boost(levels);
 
         WareHouseData d = datas[level];
 

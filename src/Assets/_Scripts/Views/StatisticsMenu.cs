@@ -49,14 +49,14 @@ public class StatisticsMenu : MenuController
     private StatisticsItem m_ItemPrefab;
     public override void Show()
     {
-        Transform transform = m_Content.transform;
-        foreach (Transform child in transform)
+        Transform content = m_Content.transform;
+        foreach (Transform child in content)
         {
             Destroy(child.gameObject);
         }
         for (int i = 0; i < WorldMap.Count; i++)
         {
-            StatisticsItem item = Instantiate(m_ItemPrefab, transform).GetComponent<StatisticsItem>();
+            StatisticsItem item = Instantiate(m_ItemPrefab, content).GetComponent<StatisticsItem>();
             if (!item.Init(i))
             {
                 Destroy(item.gameObject);
