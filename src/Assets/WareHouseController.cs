@@ -32,9 +32,7 @@ public class WareHouseController : CloneableSpawner
 
     public void AddCargador()
     {
-        CargadorController cargador = m_DefaultWorker.Clone() as CargadorController;
-
-        AddWorker(cargador);
+        AddWorker(m_DefaultWorker.Clone());
 
         (m_DefaultWorker as CargadorController).FixSortingLayer();
     }

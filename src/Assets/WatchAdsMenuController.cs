@@ -54,7 +54,7 @@ public class WatchAdsMenuController : MenuController
             }
         });
 
-        m_Info.text = Unity.LocalizationManager.instance.GetLocalizedValue(KEY).Replace("{}", "24");
+        m_Info.text = Unity.LocalizationManager.instance.GetLocalizedValue(KEY).Replace("{}", TOTAL_HOURS.ToString());
 
         m_NextTime = Time.time;
 

@@ -3,9 +3,9 @@ using System.Collections;
 
 [RequireComponent(typeof (SpriteRenderer))]
 public class BatteryAnimation : MonoBehaviour {
-    [UnityEngine.SerializeField]
+    [SerializeField]
     string[] m_SpriteKeys;
-    [UnityEngine.SerializeField]
+    [SerializeField]
     float m_Time = 0.1f;
 
     SpriteRenderer m_SpriteRenderer;

@@ -104,7 +104,7 @@ public class CargadorController : CloneableWorker {
         SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
         spriteRenderer.sortingOrder += 2;
         if (m_Batteries == null) {
-            m_Batteries = (transform.Find("Batteries")).gameObject.GetComponent<SpriteRenderer>();
+            m_Batteries = transform.Find("Batteries").GetComponent<SpriteRenderer>();
         }
         m_Batteries.sortingOrder = spriteRenderer.sortingOrder - 1;
     }
@@ -124,7 +124,7 @@ public class CargadorController : CloneableWorker {
         m_SpriteRenderer = GetComponent<SpriteRenderer>();
         m_Animator = GetComponent<Animator>();
         m_Rigidbody = GetComponent<Rigidbody2D>();
-        m_Batteries = (transform.Find("Batteries")).gameObject.GetComponent<SpriteRenderer>();
+        m_Batteries = transform.Find("Batteries").GetComponent<SpriteRenderer>();
         m_Batteries.enabled = false;
         m_AudioSource = GetComponent<AudioSource>();
         m_SpeedHashCode = Animator.StringToHash("Speed");

@@ -46,8 +46,7 @@ public abstract class CloneableWorker : Automaticable {
     /// Clone a new worker.
     /// </summary>
     public virtual CloneableWorker Clone() {
-        CloneableWorker worker = Instantiate<CloneableWorker>(this, transform.parent);
-        return worker;
+        return Instantiate<CloneableWorker>(this, transform.parent);
     }
 
     public override void SetAutomatic(bool automatic) {

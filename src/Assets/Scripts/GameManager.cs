@@ -921,7 +921,7 @@ public class GameManager : MonoBehaviour
             if (value > m_TotalCash) {
                 m_TotalCash += m_CashIncFactor * (value - m_TotalCash);
             } else {
-                m_TotalCash = (double)value;
+                m_TotalCash = value;
             }
             if (OnCashChanged != null) {
                 OnCashChanged.Invoke();

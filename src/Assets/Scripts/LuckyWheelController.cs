@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using PlayerPrefs = UnityEngine.PlayerPrefs;
 
 public class LuckyWheelController : AbstractLayer {
 	[SerializeField]
@@ -224,7 +223,6 @@ public class LuckyWheelController : AbstractLayer {
         m_RigidBody.isKinematic = true;
         float angle = m_RigidBody.transform.eulerAngles.z;
         Debug.Log("Pointer stopped at " + angle + ".");
-        float vm = m_RigidBody.angularVelocity;
         while (Mathf.Abs(angle % 36f - 18f) > 1) {
             yield return null;
             angle = m_RigidBody.transform.eulerAngles.z;

@@ -28,7 +28,6 @@ public class SkillButton : MonoBehaviour {
     }
 
     public void SetAsCurrent(bool isCurrent = true) {
-        Animator animator = GetComponent<Animator>();
-        animator.SetBool("Play", isCurrent);
+        GetComponent<Animator>().SetBool("Play", isCurrent);
     }
 }

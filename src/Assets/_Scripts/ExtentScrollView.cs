@@ -25,15 +25,13 @@ namespace GALDAVIK{
 		}
 		
 		void OnNewShaft(){
-			float lastHeight = m_Rect.offsetMax.y - m_Rect.offsetMin.y;
-			
 			float diff = m_GameScene.localScale.y * GameManager.Instance.m_ShaftHeight;
 			
 			//top of the container always top
 			m_Rect.offsetMax = new Vector2(m_Rect.offsetMax.x, m_Rect.offsetMax.y+diff);
 			
 			//when the new shaft created, move all the other shafts down to make the new shaft apear above the view port
-			m_GameScene.transform.localPosition += new Vector3(0, -diff);
+			m_GameScene.localPosition += new Vector3(0, -diff);
 
 		}
 	}

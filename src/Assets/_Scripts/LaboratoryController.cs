@@ -233,8 +233,7 @@ public class LaboratoryController : AbstractLayer {
 			GameManager.Instance.TotalSuperCash -= supercash;
 			Promote();
 		} else {
-			CashLessDialog dialog = CashLessDialog.CreateDiamondLessDialog();
-			dialog.Show();
+			CashLessDialog.CreateDiamondLessDialog().Show();
 		}
 	}
 

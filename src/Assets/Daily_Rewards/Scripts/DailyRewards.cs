@@ -101,7 +101,7 @@ public class DailyRewards : MonoBehaviour
 		}
 		else
 		{
-            PlayerPrefs.SetString(Key.REWARDDATE, previous.ToString());
+            PlayerPrefs.SetString(Key.REWARDDATE, previous);
 		}
 
         if (m_IsGuiding)

@@ -127,7 +127,7 @@ public abstract class Base
         {
             return null;
         }
-        return (T)JsonUtility.FromJson<T>(data);
+        return JsonUtility.FromJson<T>(data);
     }
 
     protected static void SaveToPrefs<T>(string key, T data) where T: Base

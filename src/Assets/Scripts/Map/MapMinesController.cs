@@ -164,7 +164,7 @@ public class MapMinesController : MonoBehaviour
                     m_Outline.SetActive(true);
                     m_SpriteRenderer.enabled = false;
                     m_TouchProxy.m_OnTouch = () => {
-                        m_Canvas.gameObject.SetActive(false);
+                        m_Canvas.SetActive(false);
                     };
                 }
                 else{

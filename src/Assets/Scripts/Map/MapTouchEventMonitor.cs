@@ -8,7 +8,7 @@ public class MapTouchEventMonitor : MonoBehaviour
 	/* Judge the object on the given position is touchable or not */
 	Touchable Detect(Vector2 position)
 	{
-		Vector2 touchPos = (Vector2)Camera.main.ScreenToWorldPoint(position);
+		Vector2 touchPos = Camera.main.ScreenToWorldPoint(position);
 		RaycastHit2D[] hits = Physics2D.RaycastAll(touchPos, Vector2.zero);
 
 		foreach (RaycastHit2D hit in hits)

@@ -32,7 +32,7 @@ public class SpecialProductItem : BaseProductItem
             OnPurchaseFail();
         });
 
-        m_IAPButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(delegate{
+        m_IAPButton.GetComponent<Button>().onClick.AddListener(delegate{
             IAPMenu.IsPurchasing = true;
         });
     }

@@ -34,8 +34,7 @@ public class StatisticsItem : MonoBehaviour
         m_Data[2].text = number.ToString();
         int level = mapSlice.isActive() ? GameManager.Instance.CalcTotalLevels() : PlayerPrefsExt.For(mapSlice.name).GetInt(Key.TOTALLEVEL);
         m_Data[3].text = level.ToString();
-        Sprite sprite = Resources.Load<Sprite>(StatisticsMenu.SPRITES[id]);
-        m_Icon.sprite = sprite;
+        m_Icon.sprite = Resources.Load<Sprite>(StatisticsMenu.SPRITES[id]);
         return true;
     }
 }
@@ -56,7 +55,7 @@ public class StatisticsMenu : MenuController
         }
         for (int i = 0; i < WorldMap.Count; i++)
         {
-            StatisticsItem item = Instantiate(m_ItemPrefab, content).GetComponent<StatisticsItem>();
+            StatisticsItem item = Instantiate(m_ItemPrefab, content);
             if (!item.Init(i))
             {
                 Destroy(item.gameObject);
