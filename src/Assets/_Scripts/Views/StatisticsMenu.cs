@@ -48,14 +48,13 @@ public class StatisticsMenu : MenuController
     private StatisticsItem m_ItemPrefab;
     public override void Show()
     {
-        Transform content = m_Content.transform;
-        foreach (Transform child in content)
+        foreach (Transform child in m_Content)
         {
             Destroy(child.gameObject);
         }
         for (int i = 0; i < WorldMap.Count; i++)
         {
-            StatisticsItem item = Instantiate(m_ItemPrefab, content);
+            StatisticsItem item = Instantiate(m_ItemPrefab, m_Content);
             if (!item.Init(i))
             {
                 Destroy(item.gameObject);
